@@ -1,0 +1,7 @@
+namespace ZenreTix.MailLink
+{
+   public class RequireRestartEventArgs
+   {
+      public bool DoFreeze { get; set; }
+   }
+}

@@ -1,0 +1,10 @@
+namespace ZenreTix.Mail
+{
+    public class Resource : ResourceStrings
+    {
+        public Resource() : base()
+        {
+        }
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenreTix.MailLink.Utils
+{
+    public static class FileLocationHelper
+    {
+        public static string RedemptionDll { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenreTix.MailLink.Client.Detectors
+{
+    public class NullServiceDetector : IServiceDetector
+    {
+        public ServiceConfiguration DetectConfiguration(DetectorParameters parameters, bool throwException)
+        {
+            return null;
+        }
+    }
+}

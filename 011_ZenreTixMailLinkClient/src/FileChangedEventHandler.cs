@@ -1,0 +1,4 @@
+namespace ZenreTix.MailLink.Client
+{
+    public delegate void FileChangedEventHandler(object sender, FileChangedEventArgs args);
+}

@@ -1,0 +1,13 @@
+namespace ZenreTix.MailLink.Client.Helpers
+{
+    public enum UsageResult
+    {
+        Cancelled,
+        Completed,
+        Failed,
+        Opened,
+        Changed,
+        Clicked,
+        CreateNew,
+    }
+}

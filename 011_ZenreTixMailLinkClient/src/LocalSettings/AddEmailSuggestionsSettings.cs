@@ -1,0 +1,10 @@
+using ZenreTix.MailLink.Controls.ViewModels;
+using ZenreTix.MailLink.Controls.Windows;
+
+namespace ZenreTix.MailLink.Client.LocalSettings
+{
+    public class AddEmailSuggestionsSettings : WindowPropertiesPersistenceSettingsBase<AddEmailSuggestionsViewModel, AddEmailSuggestionsWindow>
+    {
+        
+    }
+}

@@ -1,0 +1,9 @@
+using ZenreTix.MailLink.Controls.ViewModels;
+using ZenreTix.MailLink.Controls.Windows;
+
+namespace ZenreTix.MailLink.Client.LocalSettings
+{
+    public class AttachmentSelectionSettings : WindowPropertiesPersistenceSettingsBase<AttachmentSelectionViewModel, AttachmentSelectionWindow>
+    {
+    }
+}
