@@ -5,5 +5,7 @@ namespace ZenreTix.MailLink
       public const string FederationIdentityProviderPassword = "pass";
 
       public const string WebServiceNamespace = "http://www.zenretix.net/ws/crm/MailLink/0/";
+
+      public const string Namespace = WebServiceNamespace;
    }
 }

@@ -66,7 +66,7 @@ namespace ZenreTix.MailLink.ClientConfiguration
                 var defaultValue = 2;
                 try
                 {
-                    var sourceKey = RootKey.OpenSubKey(ParentKeyName);
+                    var sourceKey = RootKey.OpenSubKey(ParentKeyName + @"\ZenreTixRibbons");
                     if (sourceKey != null)
                     {
                         var value = sourceKey.GetValue("Count");

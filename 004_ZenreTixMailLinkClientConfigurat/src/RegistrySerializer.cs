@@ -136,7 +136,8 @@ namespace ZenreTix.MailLink.ClientConfiguration
         {
             arg1 = arg1 ?? "";
             arg2 = arg2 ?? "";
-            return System.IO.Path.Combine(arg1, arg2);
+            // Registry paths take backslashes on every platform.
+            return System.IO.Path.Combine(arg1, arg2).Replace(System.IO.Path.DirectorySeparatorChar, '\\');
         }
 
         public void Dispose()

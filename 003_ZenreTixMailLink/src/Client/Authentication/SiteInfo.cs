@@ -323,7 +323,9 @@ namespace ZenreTix.MailLink.Client.Authentication
 
         private static Rfc2898DeriveBytes GetKey()
         {
-            return new Rfc2898DeriveBytes(WindowsIdentity.GetCurrent().User.Value, BYTES);
+            var identity = WindowsIdentity.GetCurrent();
+            // Mono has no security identifiers: there the user's name keys the file.
+            return new Rfc2898DeriveBytes(Type.GetType("Mono.Runtime") == null ? identity.User.Value : identity.Name, BYTES);
         }
 
         private static CryptoStream GetEncryptor(Stream stream, bool bEncrypt)

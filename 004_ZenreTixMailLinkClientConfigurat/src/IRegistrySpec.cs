@@ -1,0 +1,11 @@
+using Microsoft.Win32;
+
+namespace ZenreTix.MailLink.ClientConfiguration
+{
+    public interface IRegistrySpec
+    {
+        RegistryKey RootKey { get; }
+
+        string ParentKeyName { get; }
+    }
+}
