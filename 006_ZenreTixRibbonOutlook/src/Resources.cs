@@ -98,7 +98,7 @@ namespace ZenreTix.Ribbon.Outlook {
     public string GetPeriodText(int periodindex) {
       switch (periodindex) {
         case 0:
-          return GetLabel("SR_REPORTER_4"); // last week
+          return GetLabel("SR_CRITERIA_LASTWEEK"); // last week
         case 1:
           return GetLabel("SR_CRITERIA_LASTMONTH"); // last month
         case 2:
@@ -149,7 +149,7 @@ namespace ZenreTix.Ribbon.Outlook {
     public string GetScreentip(string controlId) {
       string screentip = "";
       if (controlId == "LookupButtonRead" || controlId == "LookupButtonReadItem") {
-        screentip = GetLabel("SR_Lookup_Sender_Screentip");
+        screentip = GetLabel("ML_LOOKUP_SENDER_SCREENTIP");
       }
 
       screentip = RemoveLineBreaks(screentip);

@@ -1630,6 +1630,18 @@ namespace ZenreTix.Mail {
             }
         }
         
+        public static string SR_REPORTER_15 {
+            get {
+                return ResourceManager.GetString("SR_REPORTER_15", resourceCulture);
+            }
+        }
+        
+        public static string SR_REPORTER_4069 {
+            get {
+                return ResourceManager.GetString("SR_REPORTER_4069", resourceCulture);
+            }
+        }
+        
         public static string SR_SINGLE_REPORT {
             get {
                 return ResourceManager.GetString("SR_SINGLE_REPORT", resourceCulture);
