@@ -15,8 +15,8 @@ using ZenreTix.Online.Core.OAuth;
 namespace ZenreTix.SuperId.WinClient.OAuth {
 	public class NativeDesktopOpenIdClient : OpenIdConnectClient
 	{
-		public NativeDesktopOpenIdClient(string baseUrl, string clientId, string clientSecret, string redirectUri, string scopes, ResponseMode responseMode = ResponseMode.FormPost, ResponseType responseType = ResponseType.Code)
-			: base(baseUrl, clientId, clientSecret, redirectUri, scopes, responseMode, responseType)
+		public NativeDesktopOpenIdClient(string uri, string applicationId, string applicationSecret, string redirectUri, string nonceCheckFilePath, ResponseMode responseMode = ResponseMode.FormPost, ResponseType responseType = ResponseType.Code)
+			: base(uri, applicationId, applicationSecret, redirectUri, nonceCheckFilePath, responseMode, responseType)
 		{
 			LandingTemplateHtml = ReadTemplate("LandingTemplate.html");
 			ErrorTemplateHtml = ReadTemplate("ErrorTemplate.html");
@@ -169,7 +169,15 @@ namespace ZenreTix.SuperId.WinClient.OAuth {
 						autoStartUrl = redirectUriBuilder.ToString() + "/landing";
 					}
 
-					Process.Start(new ProcessStartInfo { UseShellExecute = true, FileName = autoStartUrl.ToString() });
+					try
+					{
+						Process.Start(new ProcessStartInfo { UseShellExecute = true, FileName = autoStartUrl.ToString() });
+					}
+					catch (System.ComponentModel.Win32Exception) when (Type.GetType("Mono.Runtime") != null)
+					{
+						// Mono 6.8 finds xdg-open for a URL but never starts it: start the desktop's opener directly.
+						Process.Start("xdg-open", "\"" + autoStartUrl + "\"");
+					}
 
 					var @event = new ManualResetEvent(false);
 

@@ -62,6 +62,7 @@ namespace ZenreTix.SuperId.WinClient.Services
 				return new AuthenticationResponse
 				{
 					IsSuccessful = false,
+					IsCancelled = request.CancellationToken?.IsCancellationRequested == true,
 					ErrorMessage = ex.Message
 				};
 			}
