@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using ZenreTix.MailLink.Core;
+using ZenreTix.Mail;
 using ZenreTix.MailLink.Controls.Mdo.Completers;
 using ZenreTix.MailLink.Controls.Helpers;
 

@@ -2,7 +2,6 @@
  * Flat display record for a request, built from the two core info types by factory methods; the
  * string ID becomes an int through ParseInt, which gives 0 for any ID that isn't a valid integer.
  */
-using ZenreTix.MailLink.Core.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -59,6 +59,12 @@ namespace ZenreTix.MailLink.Core
 		EmailTemplate = 10,
 		[EnumMember]
 		DocumentTemplateLanguage = 11,
+
+		// Other names callers use for the members above. They carry no [EnumMember], so the
+		// wire keeps one name per value.
+		Company = ContactOnly,
+		Associate = User,
+		DocTemplateLanguage = DocumentTemplateLanguage,
 	}
 	
 	[DataContract(Namespace = MailLinkHelper.ServiceNamespace)]
