@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -68,7 +69,14 @@ namespace ZenreTix.MailLink.Controls.Mdo
             {
                 control.ShowSelection();
             }
+
+            control.SelectedItemChanged?.Invoke(control, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Raised after every change of SelectedItem, by the user or from outside.
+        /// </summary>
+        public event EventHandler SelectedItemChanged;
 
         private void Refresh()
         {

@@ -22,17 +22,17 @@ namespace ZenreTix.MailLink.Controls.ViewModels
         #region Constructors
 
         /// <summary>
-        /// Either delegate may be null: a null execute makes Execute a no-op, and a null predicate
+        /// Either delegate may be null: a null action makes Execute a no-op, and a null predicate
         /// means always executable.
         /// </summary>
-        public DelegateCommand(Action<object> execute, Predicate<Object> canExecute)
+        public DelegateCommand(Action<object> action, Predicate<Object> predicate)
         {
-            _canExecute = canExecute;
-            _execute = execute;
+            _canExecute = predicate;
+            _execute = action;
         }
 
-        public DelegateCommand(Action<object> execute)
-            : this(execute, null)
+        public DelegateCommand(Action<object> action)
+            : this(action, null)
         {
         }
 
