@@ -156,8 +156,7 @@ namespace ZenreTix.MailLink.Controls.ViewModels
         public string Title { get; set; }
 
         /// <summary>
-        /// Backed by _existingContact, and the change is raised under the name "ExistingContact"
-        /// before OkCommand is re-queried.
+        /// Backed by _existingContact; the change is raised before OkCommand is re-queried.
         /// </summary>
         public Match SelectedContact
         {
@@ -165,7 +164,7 @@ namespace ZenreTix.MailLink.Controls.ViewModels
             set
             {
                 _existingContact = value;
-                OnPropertyChanged("ExistingContact");
+                OnPropertyChanged("SelectedContact");
                 if (this.OkCommand != null)
                 {
                     this.OkCommand.RaiseCanExecuteChanged();
@@ -174,7 +173,7 @@ namespace ZenreTix.MailLink.Controls.ViewModels
         }
 
         /// <summary>
-        /// Backed by _existingPerson, and the change is raised under the name "ExistingPerson".
+        /// Backed by _existingPerson.
         /// </summary>
         public Match SelectedPerson
         {
@@ -182,7 +181,7 @@ namespace ZenreTix.MailLink.Controls.ViewModels
             set
             {
                 _existingPerson = value;
-                OnPropertyChanged("ExistingPerson");
+                OnPropertyChanged("SelectedPerson");
                 if (this.OkCommand != null)
                 {
                     this.OkCommand.RaiseCanExecuteChanged();
