@@ -57,6 +57,7 @@ namespace ZenreTix.Tests.ClientConfiguration
         }
     }
 
+    [Collection("Site file")] // SiteInfo.SiteDirectoryOverride is one static setting
     public class ClientConfigurationTests
     {
         const int Failed = 255; // Main returns -1

@@ -12,6 +12,7 @@ using ZenreTix.MailLink.Utils;
 
 namespace ZenreTix.Tests.Core
 {
+    [Collection("Site file")] // SiteInfo.SiteDirectoryOverride is one static setting
     public class SiteAndUrlRulesTests
     {
         [Theory]
