@@ -23,6 +23,10 @@ namespace ZenreTix.Mail
         /// <summary>
         /// Outgoing document direction.
         /// </summary>
-        kOutgoing = 2
+        kOutgoing = 2,
+
+        // The names the parts use for the same directions.
+        INCOMING = kIncoming, DOCIN = kIncoming, IN = kIncoming,
+        OUTGOING = kOutgoing, DOCOUT = kOutgoing, Outgoing = kOutgoing
     }
 }

@@ -86,6 +86,10 @@ namespace ZenreTix.MailLink.Outlook
                                 new Guid("0006F03A-0000-0000-C000-000000000046")));
                     //CLSID for Outlook.Application type
                 }
+                catch (PlatformNotSupportedException)
+                {
+                    app = new Outlook.Application(); // no COM activation (Mono): the Outlook of this process
+                }
                 catch (Exception ex)
                 {
 

@@ -3,10 +3,11 @@ using System.IO;
 using ZenreTix.Mail;
 using ZenreTix.Mail.Utils;
 using Redemption;
-using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace ZenreTix.MailLink.Outlook.Export
 {
+    using Outlook = Microsoft.Office.Interop.Outlook;
+
     /// <summary>
     /// The export-strategy uses Redemption direct RDO export to create an EML-file from an e-mail.
     /// </summary>

@@ -189,6 +189,10 @@ namespace Microsoft.Office.Interop.Outlook
         public string CurrentUserAddress { get; set; }
 
         public Application Application { get { return _application.Main; } }
+        /// <summary>The session's MAPI object, which Redemption's RDOSession takes over.</summary>
+        public object MAPIOBJECT { get { return this; } }
+        /// <summary>How the session reaches an Exchange server (olNoExchange: a plain account); a host may set it.</summary>
+        public OlExchangeConnectionMode ExchangeConnectionMode { get; set; }
         internal ApplicationClass ApplicationImpl { get { return _application; } }
 
         internal IEnumerable<MAPIFolderClass> Folders { get { return _defaultFolders.Values; } }
@@ -287,6 +291,7 @@ namespace Microsoft.Office.Interop.Outlook
             ItemsImpl = new ItemsClass();
         }
 
+        public NameSpace Session { get { return _session; } }
         public string EntryID { get; private set; }
         public string Name { get; private set; }
         public Items Items { get { return ItemsImpl; } }

@@ -46,6 +46,33 @@ namespace Microsoft.Office.Interop.Outlook
         olPromptForSave = 2
     }
 
+    public enum OlUserPropertyType
+    {
+        olText = 1
+    }
+
+    public enum OlAccountType
+    {
+        olExchange = 0,
+        olImap = 1,
+        olPop3 = 2,
+        olHttp = 3,
+        olOtherAccount = 5
+    }
+
+    public enum OlExchangeConnectionMode
+    {
+        olNoExchange = 0,
+        olOffline = 100,
+        olCachedOffline = 200,
+        olDisconnected = 300,
+        olCachedDisconnected = 400,
+        olCachedConnectedHeaders = 500,
+        olCachedConnectedDrizzle = 600,
+        olCachedConnectedFull = 700,
+        olOnline = 800
+    }
+
     public enum OlAttachmentType
     {
         olByValue = 1,
@@ -151,6 +178,8 @@ namespace Microsoft.Office.Interop.Outlook
     public interface NameSpace
     {
         Application Application { get; }
+        object MAPIOBJECT { get; }
+        OlExchangeConnectionMode ExchangeConnectionMode { get; }
         MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType);
         MAPIFolder GetFolderFromID(string EntryIDFolder, [Optional] object EntryIDStore);
         object GetItemFromID(string EntryIDItem, [Optional] object EntryIDStore);
@@ -161,6 +190,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public interface MAPIFolder
     {
+        NameSpace Session { get; }
         string EntryID { get; }
         string Name { get; }
         Items Items { get; }
@@ -275,6 +305,8 @@ namespace Microsoft.Office.Interop.Outlook
         bool Sent { get; }
         bool UnRead { get; set; }
         MAPIFolder SaveSentMessageFolder { get; set; }
+        UserProperties UserProperties { get; }
+        Account SendUsingAccount { get; set; }
         Inspector GetInspector { get; }
         void Save();
         void SaveAs(string Path, [Optional] object Type);
@@ -404,6 +436,27 @@ namespace Microsoft.Office.Interop.Outlook
     {
         string Name { get; }
         string PrimarySmtpAddress { get; }
+    }
+
+    public interface UserProperties : IEnumerable
+    {
+        int Count { get; }
+        UserProperty Add(string Name, OlUserPropertyType Type, [Optional] object AddToFolderFields, [Optional] object DisplayFormat);
+        UserProperty Find(string Name, [Optional] object Custom);
+    }
+
+    public interface UserProperty
+    {
+        string Name { get; }
+        object Value { get; set; }
+        void Delete();
+    }
+
+    public interface Account
+    {
+        string DisplayName { get; }
+        string SmtpAddress { get; }
+        OlAccountType AccountType { get; }
     }
 
     public interface Attachments : IEnumerable

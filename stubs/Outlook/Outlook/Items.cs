@@ -289,6 +289,10 @@ namespace Microsoft.Office.Interop.Outlook
         {
         }
 
+        public UserProperties UserProperties { get { return new UserPropertiesClass(this); } }
+        /// <summary>The account the mail is sent with (null: the session's default account).</summary>
+        public Account SendUsingAccount { get; set; }
+
         public string To { get { return RecipientsText(OlMailRecipientType.olTo); } set { SetRecipientsText(OlMailRecipientType.olTo, value); } }
         public string CC { get { return RecipientsText(OlMailRecipientType.olCC); } set { SetRecipientsText(OlMailRecipientType.olCC, value); } }
         public string BCC { get { return RecipientsText(OlMailRecipientType.olBCC); } set { SetRecipientsText(OlMailRecipientType.olBCC, value); } }
