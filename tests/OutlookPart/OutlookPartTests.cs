@@ -200,14 +200,19 @@ namespace ZenreTix.Tests.OutlookPart
             Assert.Null(OutlookUtil.GetItemFromId(_app, mail.EntryID));
         }
 
-        [Fact]
-        public void MeetingRequestGivesOrganizerAndExports()
+        private MeetingItem Invitation()
         {
             var ics = Write("invite.ics",
                 "BEGIN:VCALENDAR\nVERSION:2.0\nMETHOD:REQUEST\nBEGIN:VEVENT\nUID:m1\nSUMMARY:Planning\n" +
                 "DTSTART:20261220T090000Z\nDTEND:20261220T100000Z\nORGANIZER;CN=Carl Lee:mailto:carl@example.com\n" +
                 "ATTENDEE;CN=Me:mailto:me@example.org\nEND:VEVENT\nEND:VCALENDAR\n");
-            var meeting = (MeetingItem)_app.Session.OpenSharedItem(ics);
+            return (MeetingItem)_app.Session.OpenSharedItem(ics);
+        }
+
+        [Fact]
+        public void MeetingRequestGivesOrganizerAndExports()
+        {
+            var meeting = Invitation();
             meeting.Move(Folder(OlDefaultFolders.olFolderInbox));
 
             using (var item = SoMailItemProvider.GetFor(meeting))
@@ -219,6 +224,22 @@ namespace ZenreTix.Tests.OutlookPart
                 var file = item.ExportMail(null, true);
                 Assert.Equal("Planning", MimeMessage.Load(file).Subject);
                 File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void SentMeetingRequestIsOutgoing()
+        {
+            var meeting = Invitation();
+            using (var item = SoMailItemProvider.GetFor(meeting))
+                item.Send();
+
+            Assert.Equal(Folder(OlDefaultFolders.olFolderSentMail).EntryID, ((MAPIFolder)meeting.Parent).EntryID);
+            using (var item = SoMailItemProvider.GetFor(meeting))
+            {
+                Assert.True(item.IsOutgoing);
+                Assert.Equal("me@example.org", item.ArchiveInfo.Address);
+                Assert.Equal(DocDirection.kOutgoing, item.DocumentInfo.Direction);
             }
         }
 
@@ -240,7 +261,11 @@ namespace ZenreTix.Tests.OutlookPart
                 Assert.Equal("dora@example.net", item.ArchiveInfo.Address);
                 Assert.Equal(DocDirection.kIncoming, item.DocumentInfo.Direction);
                 Assert.Throws<NotSupportedException>(() => item.AddRecipients("x@example.com", "", ""));
+                item.Delete();
             }
+            var inbox = Folder(OlDefaultFolders.olFolderInbox).Items;
+            WaitFor(() => !inbox.Cast<object>().Contains(report));
+            Assert.DoesNotContain(report, inbox.Cast<object>());
         }
 
         [Fact]

@@ -56,7 +56,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
 
         #region Initializing
 
-        public bool IsOutgoing { get { return _isOutgoing; } }
+        public bool IsOutgoing { get { Initialize(); return _isOutgoing; } }
 
         public ArchiveInfo ArchiveInfo
         {

@@ -410,7 +410,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
         {
             Log.Trace("OutlookSoMailItem.Delete: MailItem with ID '" + _entryId + "' scheduled for deletion.");
 
-            outlook.MailItem item = null;
+            outlook.ReportItem item = null;
 
             //get the trash folder
             var trash = ComSafeHelper.For(_outlookApplication)
@@ -420,7 +420,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
             Defer.Instance.WithDelay(1000).Until(() =>
             {
                 //locate the email
-                item = OutlookUtil.GetItemFromId(_outlookApplication, _entryId) as outlook.MailItem;
+                item = OutlookUtil.GetItemFromId(_outlookApplication, _entryId) as outlook.ReportItem;
                 return item != null;
             }).Do(delegate
             {

@@ -380,8 +380,11 @@ namespace Microsoft.Office.Interop.Outlook
         System.DateTime LastModificationTime { get; }
         int Size { get; }
         bool Saved { get; }
+        bool UnRead { get; set; }
         Inspector GetInspector { get; }
         Conversation GetConversation();
+        object Move(MAPIFolder DestFldr);
+        void Delete();
         void Save();
         void SaveAs(string Path, [Optional] object Type);
         void Display([Optional] object Modal);
