@@ -95,6 +95,22 @@ namespace ZenreTix.Tests.OutlookPart
         }
 
         [Fact]
+        public void ExchangeSenderIsGivenByItsSmtpAddress()
+        {
+            ((NameSpaceClass)_app.Session).AddExchangeUser("Fay Wong", "/o=Org/ou=Group/cn=Recipients/cn=fay", "fay@example.com");
+            var mail = (MailItemClass)_app.CreateItem(OlItemType.olMailItem);
+            mail.SenderName = "Fay Wong";
+            mail.SenderEmailAddress = "/o=Org/ou=Group/cn=Recipients/cn=fay";
+            mail.Move(Folder(OlDefaultFolders.olFolderInbox));
+
+            using (var item = SoMailItemProvider.GetFor(mail))
+            {
+                Assert.Equal("Fay Wong", item.ArchiveInfo.Name);
+                Assert.Equal("fay@example.com", item.ArchiveInfo.Address);
+            }
+        }
+
+        [Fact]
         public void NewMailGetsRecipientsAndAttachmentAndLandsInSentItemsAsOutgoing()
         {
             var mail = SendNew("sent-" + Guid.NewGuid().ToString("N"), "Bob Jones <bob@example.net>");
