@@ -140,7 +140,6 @@ namespace Redemption
     {
         object MAPIOBJECT { get; set; }
         RDOAddressBook AddressBook { get; }
-        bool LoggedOn { get; }
         void Logon([Optional] object ProfileName, [Optional] object Password, [Optional] object ShowDialog, [Optional] object NewSession, [Optional] object ParentWindowHandle, [Optional] object NoMailbox);
         dynamic GetRDOObjectFromOutlookObject(object OutlookObject, [Optional] object ReturnCachedObject);
         RDOMail GetMessageFromMsgFile(string FileName, [Optional] object CreateNew);
@@ -163,8 +162,6 @@ namespace Redemption
                     throw new COMException("The object is not a MAPI session.");
             }
         }
-
-        public bool LoggedOn { get { return _session != null; } }
 
         internal NameSpaceClass Session
         {
@@ -241,8 +238,6 @@ namespace Redemption
 
         internal OutlookItem Item { get; private set; }
 
-        public string Subject { get { return Item.Subject; } set { Item.Subject = value; } }
-        public string EntryID { get { return Item.EntryID; } }
         public RDOAttachments Attachments { get { return new RDOAttachments(Item.Attachments); } }
 
         /// <summary>Whether the message is a sent one; may be set while the message was never saved.</summary>
@@ -354,12 +349,9 @@ namespace Redemption
 
         public int Count { get { return Entries.Count; } }
 
-        /// <summary>The entry at a 1-based index, or by name.</summary>
+        /// <summary>The entry at a 1-based index.</summary>
         public RDOAddressEntry Item(object Index)
         {
-            var name = Index as string;
-            if (name != null)
-                return Entries.FirstOrDefault(e => string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase));
             int index = Convert.ToInt32(Index);
             if (index < 1 || index > Entries.Count)
                 throw new COMException("Array index out of bounds.");
@@ -381,7 +373,6 @@ namespace Redemption
         private RDOContactItem _contact;
 
         public string EntryID { get; set; }
-        public string Name { get; set; }
         /// <summary>0 for a mail user; other values for lists, rooms and the like.</summary>
         public int DisplayType { get; set; }
         public string FirstName { get; set; }

@@ -126,7 +126,7 @@ namespace Redemption
                 var item = Target;
                 return string.IsNullOrEmpty(item.SenderEmailAddress)
                     ? null
-                    : new AddressEntry(item.Session, item.SenderName, item.SenderEmailAddress);
+                    : new AddressEntry(item.Session, item.SenderEmailAddress);
             }
         }
 
@@ -209,16 +209,14 @@ namespace Redemption
     {
         private readonly NameSpace _session;
 
-        internal AddressEntry(NameSpace session, string name, string address)
+        internal AddressEntry(NameSpace session, string address)
         {
             _session = session;
-            Name = name;
             Address = address;
         }
 
-        public string Name { get; private set; }
         public string Address { get; private set; }
-        public string Type { get { return Address != null && Address.StartsWith("/o=", StringComparison.OrdinalIgnoreCase) ? "EX" : "SMTP"; } }
+        internal string Type { get { return Address != null && Address.StartsWith("/o=", StringComparison.OrdinalIgnoreCase) ? "EX" : "SMTP"; } }
 
         /// <summary>PR_SMTP_ADDRESS: the SMTP address, for an Exchange entry the user's primary one.</summary>
         [IndexerName("Fields")]
@@ -244,7 +242,7 @@ namespace Redemption
         }
     }
 
-    public class SafeRecipients : IEnumerable
+    public class SafeRecipients
     {
         private readonly NameSpace _session;
         private readonly Recipients _recipients;
@@ -274,11 +272,6 @@ namespace Redemption
         {
             return _recipients.ResolveAll();
         }
-
-        public IEnumerator GetEnumerator()
-        {
-            return Enumerable.Range(1, Count).Select(i => this[i]).ToArray().GetEnumerator();
-        }
     }
 
     public class SafeRecipient : ISafeRecipient
@@ -293,13 +286,11 @@ namespace Redemption
             _recipient = recipient;
         }
 
-        public string Name { get { return _recipient.Name; } }
         public string Address { get { return _recipient.Address; } }
-        public int Type { get { return _recipient.Type; } set { _recipient.Type = value; } }
 
         public AddressEntry AddressEntry
         {
-            get { return _addressEntry ?? (_recipient.Resolved ? new AddressEntry(_session, _recipient.Name, _recipient.Address) : null); }
+            get { return _addressEntry ?? (_recipient.Resolved ? new AddressEntry(_session, _recipient.Address) : null); }
             set { _addressEntry = value; }
         }
 
@@ -321,7 +312,7 @@ namespace Redemption
         public int Count { get { return _attachments.Count; } }
 
         [IndexerName("Item")]
-        public Attachment this[int Index] { get { return new Attachment(_attachments[Index], Index); } }
+        public Attachment this[int Index] { get { return new Attachment(_attachments[Index]); } }
 
         public IEnumerator GetEnumerator()
         {
@@ -340,13 +331,11 @@ namespace Redemption
     {
         private readonly Microsoft.Office.Interop.Outlook.Attachment _attachment;
 
-        internal Attachment(Microsoft.Office.Interop.Outlook.Attachment attachment, int index)
+        internal Attachment(Microsoft.Office.Interop.Outlook.Attachment attachment)
         {
             _attachment = attachment;
-            Index = index;
         }
 
-        public int Index { get; private set; }
         public string DisplayName { get { return _attachment.DisplayName; } set { _attachment.DisplayName = value; } }
         public string FileName { get { return _attachment.FileName; } }
         public int Size { get { return _attachment.Size; } }
