@@ -23,6 +23,11 @@ namespace ZenreTix.Mail
         /// <summary>
         /// Outgoing document direction.
         /// </summary>
-        kOutgoing = 2
+        kOutgoing = 2,
+
+        /// <summary>
+        /// The name the client uses for <see cref="kOutgoing"/>.
+        /// </summary>
+        Outgoing = kOutgoing
     }
 }

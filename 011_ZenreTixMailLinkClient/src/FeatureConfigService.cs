@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ZenreTix.Mail;
 using ZenreTix.Mail.Core;
 using ZenreTix.MailLink.Core;
+using DocumentInfo = ZenreTix.MailLink.Core.DocumentInfo;
 using ZenreTix.MailLink.Controls;
 
 namespace ZenreTix.MailLink.Client

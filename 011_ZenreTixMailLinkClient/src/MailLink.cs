@@ -27,6 +27,8 @@ using ZenreTix.MailLink.Client.Restler;
 using System.Threading;
 using System.IO;
 using ZenreTix.Mail;
+using DocumentInfo = ZenreTix.Mail.DocumentInfo;
+using ServiceConfiguration = ZenreTix.MailLink.Client.Detectors.ServiceConfiguration;
 
 
 namespace ZenreTix.MailLink.Client
@@ -1820,7 +1822,7 @@ namespace ZenreTix.MailLink.Client
         {
             Log.Trace("MailLink: Open Add Attachments dialog");
             this.ReportUsageData("attachdocument", UsageResult.Clicked);
-            return SafeServiceExecute(() =>
+            return SafeServiceExecute<IEnumerable<AttachmentInfo>>(() =>
             {
                 EnsurePathComponents(targetPath);
 

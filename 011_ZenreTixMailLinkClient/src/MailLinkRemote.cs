@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Diagnostics;
 using System.ServiceModel.Channels;
 using ZenreTix.SuperID.WinClient.Util;
+using UrlHelper = ZenreTix.SuperID.WinClient.Util.UrlHelper;
 
 namespace ZenreTix.MailLink.Client
 {

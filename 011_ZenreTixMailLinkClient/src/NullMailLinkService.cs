@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using ZenreTix.Mail;
 using ZenreTix.MailLink.Core;
+using DocumentInfo = ZenreTix.MailLink.Core.DocumentInfo;
 using ZenreTix.MailLink.Exceptions;
 
 namespace ZenreTix.MailLink.Client

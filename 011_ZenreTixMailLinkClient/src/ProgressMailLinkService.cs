@@ -1,5 +1,6 @@
 using ZenreTix.Mail;
 using ZenreTix.MailLink.Core;
+using DocumentInfo = ZenreTix.MailLink.Core.DocumentInfo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -586,7 +587,7 @@ namespace ZenreTix.MailLink.Client
                 {
                     _cancelToken = new CancelToken();
 
-                    _uiThread = Utils.Defer.CreateThread(new ThreadStart(this.ui_code));
+                    _uiThread = ZenreTix.Mail.Utils.Defer.CreateThread(new ThreadStart(this.ui_code));
                     _uiThread.SetApartmentState(ApartmentState.STA);
                     _uiThread.Start();
 

@@ -30,6 +30,10 @@ namespace ZenreTix.MailLink.Core
 		DocumentTemplate = 2,
 		[EnumMember]
 		VisibleFor = 3,
+
+		// The mail document types (first class objects), under the name the client uses. No
+		// [EnumMember], so the wire keeps one name per value.
+		FirstClassObject = Email,
 	}
 	
 	[DataContract(Namespace = MailLinkHelper.ServiceNamespace)]
@@ -65,6 +69,7 @@ namespace ZenreTix.MailLink.Core
 		Company = ContactOnly,
 		Associate = User,
 		DocTemplateLanguage = DocumentTemplateLanguage,
+		DocTemplatePredefined = EmailTemplate,
 	}
 	
 	[DataContract(Namespace = MailLinkHelper.ServiceNamespace)]
@@ -78,6 +83,11 @@ namespace ZenreTix.MailLink.Core
 		Group = 2,
 		[EnumMember]
 		Separator = 3,
+
+		// Other names callers use; no [EnumMember], as above.
+		Project = Group,
+		Doctype = Item,
+		Association = Item,
 	}
 
 	#endregion
@@ -182,6 +192,10 @@ namespace ZenreTix.MailLink.Core
 		AddMessage = 0,
 		[EnumMember]
 		AddRequest = 1,
+
+		// Other names callers use; no [EnumMember], as above.
+		Customer = AddMessage,
+		OnlyWebPage = AddRequest,
 	}
 
 	public interface IMailLinkCustomerService

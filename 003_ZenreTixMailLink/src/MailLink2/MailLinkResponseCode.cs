@@ -24,6 +24,18 @@ namespace ZenreTix.MailLink.MailLink2
 		DowngradeRequired = 6,
 		[EnumMember]
 		InternalVersionDetected = 7,
+		[EnumMember]
+		DifferentServerVersion = 8,
+		[EnumMember]
+		UnexpectedServerVersion = 9,
+		[EnumMember]
+		DifferentClientVersion = 10,
+		[EnumMember]
+		UnexpectedClientVersion = 11,
+		[EnumMember]
+		InternalError = 12,
+		[EnumMember]
+		ApplicationError = 13,
 	}
 	#endregion
 }

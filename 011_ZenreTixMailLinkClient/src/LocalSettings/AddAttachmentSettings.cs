@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 
 using ZenreTix.MailLink.Controls.Helpers;
+using DateTypes = ZenreTix.MailLink.Controls.Helpers.DatePeriods;
 using ZenreTix.MailLink.Controls.Mdo;
 using ZenreTix.MailLink.Controls.ViewModels;
 using ZenreTix.MailLink.Controls.Windows;

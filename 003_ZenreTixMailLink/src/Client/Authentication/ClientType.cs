@@ -23,5 +23,13 @@ namespace ZenreTix.MailLink.Client.Authentication
 
 		[EnumMember]
 		Deleted = 4,
+
+		// Other names the client uses: every web site is reached through the remote (WCF) client,
+		// and local sites are the old Windows client. No [EnumMember]: SiteInfo keeps one name per value.
+		Web = SM_Web,
+		Remote = SM_Web,
+		OnlineWeb = SM_Web,
+		Local = SM_Windows,
+		Windows = SM_Windows,
 	}
 }
