@@ -224,7 +224,7 @@ namespace ZenreTix.MailLink.Client
 		/// <returns>True on success, otherwise, False.</returns>
 	    public static bool DownloadDocumentWithStreamId(IMailLinkService service, string documentStreamId, long documentLength, out byte[] data)
 	    {
-		    bool result = false;
+		    bool result = true; // an empty document has no part to read
 			int bufferSize = 1024 * LocalPreferences.Instance.BufferSize;
 			MemoryStream ms = new MemoryStream();
 			byte[] buffer = new byte[bufferSize];

@@ -195,6 +195,20 @@ namespace ZenreTix.Tests.Client
         }
 
         [Fact]
+        public void EmptyDocumentDownloads()
+        {
+            var client = Client(_servers.Facade);
+            var service = client.Service;
+            string streamId;
+            Assert.True(service.BeginWriteDocumentStream(0, out streamId));
+            var id = service.EndWriteDocumentStream(streamId, new DocumentInfo { Contact = 1, Person = 1, Title = "empty", FileName = "empty.txt" }).DocumentId;
+            DocumentMetadataInfo metadata;
+            var stream = new MemoryStream();
+            client.GetDocumentStream(id, out metadata).GetStream().CopyTo(stream);
+            Assert.Equal(0, stream.Length);
+        }
+
+        [Fact]
         public void ArchiveTaskCreatesAppointment()
         {
             var service = Client(_servers.Facade).Service;
