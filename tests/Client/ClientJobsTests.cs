@@ -235,6 +235,36 @@ namespace ZenreTix.Tests.Client
         }
 
         [Fact]
+        public void EmailFromTemplateWithoutDialog()
+        {
+            var client = Client(_servers.Facade);
+            ZenreTix.Mail.DocumentInfo doc;
+            Assert.True(client.CreateEmailFromTemplateWithoutDialog(out doc, 101));
+            Assert.Equal(101, doc.TemplateId);
+            Assert.Contains("Subject: Welcome to Nordlys Data AS", new StreamReader(doc.BinaryStream.GetStream()).ReadToEnd());
+        }
+
+        [Fact]
+        public void EmailTemplatesAreTheMailTemplates()
+        {
+            var ids = Client(_servers.Facade).GetEmailTemplates().Select(m => m.Id).ToList();
+            Assert.Contains("101", ids);
+            Assert.Contains("102", ids);
+            Assert.DoesNotContain("103", ids); // offer.htm
+        }
+
+        [Fact]
+        public void ProtocolHandlerCallsReadTaskAndAssociates()
+        {
+            var client = Client(_servers.Facade);
+            Assert.Contains("<zenretix", client.GetTaskInfo("g7h8i9"));
+            client.DeleteTaskInfo("g7h8i9");
+            Assert.True(string.IsNullOrEmpty(client.GetTaskInfo("g7h8i9")));
+            Assert.True(client.IsAssociate("john.doe@nordlys.example"));
+            Assert.False(client.IsAssociate("kari@acme.example"));
+        }
+
+        [Fact]
         public void UserPreferencesLoadAndSave()
         {
             var service = Client(_servers.Facade).Service;
