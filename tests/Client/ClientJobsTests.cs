@@ -265,6 +265,19 @@ namespace ZenreTix.Tests.Client
         }
 
         [Fact]
+        public void ArchivePersonCreatesPersonWithoutDialog()
+        {
+            var client = Client(_servers.Facade);
+            var info = new ZenreTix.Mail.PersonInfo { ContactId = 2, FirstName = "Nina", LastName = "Newcomer", EMails = new[] { "nina@globex.example" },
+                DirectPhoneNumbers = new string[0], MobileNumbers = new[] { "+44 7700 900000" } };
+            Assert.True(client.ArchivePerson(info));
+            var match = Assert.Single(client.Service.LookupPerson("nina@globex.example", ""));
+            Assert.Equal("2", match.ParentId);
+            lock (_servers.Facade.Data)
+                Assert.Equal("+44 7700 900000", _servers.Facade.Data.Persons.Single(p => p.Id.ToString() == match.Id).Mobile);
+        }
+
+        [Fact]
         public void UserPreferencesLoadAndSave()
         {
             var service = Client(_servers.Facade).Service;
