@@ -229,12 +229,12 @@ namespace ZenreTix.Ribbon.Outlook
                 if (this.AppointmentItemCache != null)
                 {
                     this.UnRegisterAppointmentItemEvents(this.AppointmentItemCache);
-                    Marshal.ReleaseComObject(this.AppointmentItemCache);
+                    ComSafeHelper.Release(this.AppointmentItemCache);
                     this.AppointmentItemCache = null;
                     if (this.ParentAppointmentItemCache != null)
                     {
                         this.UnRegisterAppointmentItemEvents(this.ParentAppointmentItemCache);
-                        Marshal.ReleaseComObject(this.ParentAppointmentItemCache);
+                        ComSafeHelper.Release(this.ParentAppointmentItemCache);
                         this.ParentAppointmentItemCache = null;
                     }
                     GarbageHelper.ForceGC();
@@ -294,7 +294,7 @@ namespace ZenreTix.Ribbon.Outlook
                 }
             } else
             {
-                Marshal.ReleaseComObject(Item);
+                ComSafeHelper.Release(Item);
                 Item = null;
             }
             GarbageHelper.ForceGC(); //Just to be sure.
@@ -316,7 +316,7 @@ namespace ZenreTix.Ribbon.Outlook
 
                     handler(mailItem);
                 }
-                Marshal.ReleaseComObject(mailItem);
+                ComSafeHelper.Release(mailItem);
                 mailItem = null;
             }
 
@@ -396,7 +396,7 @@ namespace ZenreTix.Ribbon.Outlook
             if (mailItem != null)
             {
                 this.UnregisterMailItemEvents(mailItem);
-                Marshal.ReleaseComObject(mailItem);
+                ComSafeHelper.Release(mailItem);
                 mailItem = null;
             }
             else
@@ -421,7 +421,7 @@ namespace ZenreTix.Ribbon.Outlook
 
             Log.Trace("OUTLOOK EVENT: Inspector_Close (MailItem cleaned)");
 
-            Marshal.ReleaseComObject(inspector);
+            ComSafeHelper.Release(inspector);
             inspector = null;
             Log.Trace("OUTLOOK EVENT: Inspector_Close (Inspector cleaned)");
 
@@ -573,21 +573,21 @@ namespace ZenreTix.Ribbon.Outlook
 
                 ExplorerEventBag bag = _explorerEvents[sourceObject];
 
-                var activateEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ExplorerEvents_Event), "Activate");
+                var activateEvent = typeof(ExplorerEvents_Event).GetEvent("Activate");
                 activateEvent.RemoveEventHandler(sourceObject, bag.Activate);
 
-                var closeEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ExplorerEvents_Event), "Close");
+                var closeEvent = typeof(ExplorerEvents_Event).GetEvent("Close");
                 closeEvent.RemoveEventHandler(sourceObject, bag.Close);
 
-                var selectionChangeEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ExplorerEvents_Event), "SelectionChange");
+                var selectionChangeEvent = typeof(ExplorerEvents_Event).GetEvent("SelectionChange");
                 selectionChangeEvent.RemoveEventHandler(sourceObject, bag.SelectionChange);
 
                 if (Outlook2013Helper.SupportsInLine(explorer.Application))
                 {
-                    var inlineResponseEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ExplorerEvents_10_Event), "InlineResponse");
+                    var inlineResponseEvent = typeof(ExplorerEvents_10_Event).GetEvent("InlineResponse");
                     inlineResponseEvent.RemoveEventHandler(explorer, bag.InlineResponseOpen);
 
-                    var inlineResponseCloseEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ExplorerEvents_10_Event), "InlineResponseClose");
+                    var inlineResponseCloseEvent = typeof(ExplorerEvents_10_Event).GetEvent("InlineResponseClose");
                     inlineResponseCloseEvent.RemoveEventHandler(explorer, bag.InlineResponseClose);
                 }
 
@@ -630,10 +630,10 @@ namespace ZenreTix.Ribbon.Outlook
 
                 InspectorEventBag bag = _inspectorEvents[sourceObject];
 
-                var activateEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(InspectorEvents_Event), "Activate");
+                var activateEvent = typeof(InspectorEvents_Event).GetEvent("Activate");
                 activateEvent.RemoveEventHandler(sourceObject, bag.Activate);
 
-                var closeEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(InspectorEvents_Event), "Close");
+                var closeEvent = typeof(InspectorEvents_Event).GetEvent("Close");
                 closeEvent.RemoveEventHandler(sourceObject, bag.Close);
 
                 bag.Dispose();
@@ -674,16 +674,16 @@ namespace ZenreTix.Ribbon.Outlook
 
                 MailItemEventBag bag = _mailItemEvents[sourceObject];
 
-                var sendEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ItemEvents_10_Event), "Send");
+                var sendEvent = typeof(ItemEvents_10_Event).GetEvent("Send");
                 sendEvent.RemoveEventHandler(sourceObject, bag.Send);
 
-                var writeEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ItemEvents_10_Event), "Write");
+                var writeEvent = typeof(ItemEvents_10_Event).GetEvent("Write");
                 writeEvent.RemoveEventHandler(sourceObject, bag.Write);
 
-                var closeEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ItemEvents_10_Event), "Close");
+                var closeEvent = typeof(ItemEvents_10_Event).GetEvent("Close");
                 closeEvent.RemoveEventHandler(sourceObject, bag.Close);
 
-                var openEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ItemEvents_10_Event), "Open");
+                var openEvent = typeof(ItemEvents_10_Event).GetEvent("Open");
                 openEvent.RemoveEventHandler(sourceObject, bag.Open);
 
                 bag.Dispose();
@@ -715,10 +715,10 @@ namespace ZenreTix.Ribbon.Outlook
 
                 AppointmentItemEventBag bag = _appointmentItemEvents[sourceObject];
 
-                var propertyChangeEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ItemEvents_10_Event), "PropertyChange");
+                var propertyChangeEvent = typeof(ItemEvents_10_Event).GetEvent("PropertyChange");
                 propertyChangeEvent.RemoveEventHandler(sourceObject, bag.PropertyChange);
 
-                var beforeDeleteEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ItemEvents_10_Event), "BeforeDelete");
+                var beforeDeleteEvent = typeof(ItemEvents_10_Event).GetEvent("BeforeDelete");
                 beforeDeleteEvent.RemoveEventHandler(sourceObject, bag.BeforeDelete);
 
                 bag.Dispose();
@@ -777,7 +777,7 @@ namespace ZenreTix.Ribbon.Outlook
                             foreach (var bag in _explorerEvents)
                             {
                                 bag.Value.Dispose();
-                                Marshal.ReleaseComObject(bag.Key);
+                                ComSafeHelper.Release(bag.Key);
                             }
 
                             _explorerEvents.Clear();

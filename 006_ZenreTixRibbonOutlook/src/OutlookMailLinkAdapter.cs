@@ -13,8 +13,7 @@ using ZenreTix.Mail.Utils;
 using ZenreTix.MailLink.Outlook;
 using ZenreTix.MailLink.Outlook.Export;
 using System.Windows.Forms;
-using ZenreTix.Mail.Utils.ComSafeHelper;
-using ZenreTix.Mail.Ribbon;
+using DocumentInfo = ZenreTix.Mail.DocumentInfo;
 using System.Threading;
 using System.IO;
 using ZenreTix.MailLink.Client.LocalSettings;
@@ -249,7 +248,7 @@ namespace ZenreTix.Ribbon.Outlook
 				result = _mailLink.ArchiveDocument(docInfo, archiveInfo, mailItem, (item, includeAttachment) =>
 				{
 					string strategyName = LocalPreferences.Instance.ExperimentalArchiveStrategy;
-					ExportStrategy strategy = ExportStrategy.Get(strategyName);
+					var strategy = ExportStrategy.Get(strategyName);
 					return item.ExportMail(strategyName, includeAttachment);
 				}, item => item.Delete(), outgoing, ".msg", hasAttachments, "archiveemail");
 
@@ -659,7 +658,7 @@ namespace ZenreTix.Ribbon.Outlook
 
 						if (selection != null)
 						{
-							Marshal.ReleaseComObject(selection);
+							ComSafeHelper.Release(selection);
 							selection = null;
 						}
 
@@ -921,8 +920,8 @@ namespace ZenreTix.Ribbon.Outlook
 
 			string entryId = item.EntryID;
 
-			Marshal.ReleaseComObject(item); // Not referenced object
-			Marshal.ReleaseComObject(savedItem); // Not referenced object
+			ComSafeHelper.Release(item); // Not referenced object
+			ComSafeHelper.Release(savedItem); // Not referenced object
 			item = null;
 			savedItem = null;
 
@@ -957,8 +956,8 @@ namespace ZenreTix.Ribbon.Outlook
 			// Just show it to enforce save ...
 			item.Display(null);
 
-			Marshal.ReleaseComObject(item); // Not referenced object
-			Marshal.ReleaseComObject(savedItem); // Not referenced object
+			ComSafeHelper.Release(item); // Not referenced object
+			ComSafeHelper.Release(savedItem); // Not referenced object
 
 			item = null;
 			savedItem = null;
