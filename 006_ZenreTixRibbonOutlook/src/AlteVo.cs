@@ -124,9 +124,8 @@ namespace ZenreTix.Ribbon.Outlook
 
         RibbonUIState GetState(IRibbonControl control)
         {
-            if (control.Context is Inspector)
-                return InspectorState != null ? InspectorState.State : RibbonUIState.Disabled;
-            return ExplorerState.State;
+            var state = control.Context is Inspector ? (InspectorState != null ? InspectorState.State : null) : ExplorerState.State;
+            return state ?? RibbonUIState.Disabled; // no window has a state yet
         }
 
         #region Get-callbacks
