@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
@@ -78,6 +79,38 @@ namespace ZenreTix.Tests.AddIn
                 Assert.True(WaitFor(() => !enabled("ArchiveOnCompany")), "the ribbon stayed enabled without a selection");
 
                 addIn.RunShutdown();
+            }
+            finally
+            {
+                app.Quit();
+            }
+        }
+        [Fact]
+        public void Outlook2007GetsTheLegacyToolbarAndTemplates()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            var app = new Application();
+            ((ApplicationClass)app).Version = "12.0.0.0";
+            app.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox).Display();
+            var explorer = app.ActiveExplorer();
+            try
+            {
+                Assert.True(LegacyCustomizationProvider.VerifyLegacyCustomizationRequired(explorer));
+                var legacy = new LegacyCustomizationProvider(explorer, new OutlookMailLinkAdapter(app));
+                legacy.Install();
+                var bar = explorer.CommandBars["ZenreTix CommandBar"];
+                legacy.UpdateToolbarState(RibbonUIState.Disabled);
+                Assert.All(bar.Controls.OfType<CommandBarButton>(), button => Assert.False(button.Enabled));
+                legacy.UpdateToolbarState(RibbonUIState.Enabled);
+                Assert.All(bar.Controls.OfType<CommandBarButton>(), button => Assert.True(button.Enabled));
+
+                legacy.UpdateTemplates();
+                var file = explorer.CommandBars.ActiveMenuBar.Controls.OfType<CommandBarPopup>().First(c => c.Caption == "&File");
+                var fileNew = file.Controls.OfType<CommandBarPopup>().First(c => c.Caption == "Ne&w");
+                Assert.Contains(fileNew.Controls.OfType<CommandBarButton>(), item => item.Caption == "Welcome mail" && item.Tag == "101");
+
+                legacy.Dispose();
+                Assert.DoesNotContain(explorer.CommandBars.OfType<CommandBar>(), b => b.Name == "ZenreTix CommandBar");
             }
             finally
             {
