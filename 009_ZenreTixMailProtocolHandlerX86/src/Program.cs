@@ -4,6 +4,7 @@ using ZenreTix.MailLink.Client.LocalSettings;
 using ZenreTix.MailLink.Outlook;
 using ZenreTix.Mail.Utils;
 using SydaLor;
+using Process = System.Diagnostics.Process;
 
 namespace ZenreTix.Mail.ProtocolHandlerX86
 {

@@ -411,7 +411,7 @@ namespace SydaLor
                     OutlookMeetingItem soMailItem = new OutlookMeetingItem(outlookProvider.Application, meeting);
                     soMailItem.CleanRecipientList();
                     foreach (ZenreTix.Mail.MailAddress mailAddress in mail.To)
-                        soMailItem.AddRecipients(mailAddress.NameAndAddress);
+                        soMailItem.AddRecipients(mailAddress.NameAndAddress, null, null);
                     if (mail.Cc?.Count > 0)
                         Log.Trace("WARNING: Asked to CC the following emails to an invitation, but invitation doesnt support CC! " + OutlookMailTask.GetRecipientListFor(mail.Cc));
                     if (mail.Bcc?.Count > 0)
