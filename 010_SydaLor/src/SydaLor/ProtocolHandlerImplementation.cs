@@ -81,7 +81,7 @@ namespace SydaLor
 
         private static void OutputParameters()
         {
-            AttachConsole(ATTACH_PARENT_PROCESS);
+            try { AttachConsole(ATTACH_PARENT_PROCESS); } catch (EntryPointNotFoundException) { } // Mono: no AttachConsole; the console is the parent's already
             Console.WriteLine();
             Console.WriteLine("ZenreTix Mail Protocol Handler v" + Application.ProductVersion);
             Console.WriteLine("Copyright © ZenreTix AS 1990 - 2026");
