@@ -1,0 +1,123 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Text;
+using Microsoft.Office.Interop.Outlook;
+using Xunit;
+using ZenreTix.MailLink.Client.Authentication;
+using ZenreTix.MailLink.Outlook;
+using ZenreTix.Tests.Client;
+using Exception = System.Exception;
+
+namespace ZenreTix.Tests.ProtocolHandler
+{
+    // The handler program's switches, run as a child `mono` process with its own HOME and registry.
+    // The program reads LocalPreferences first, which needs PresentationFramework (see tests/Client):
+    // the child gets one with just the two types on MONO_PATH.
+    public class ProtocolHandlerProgramTests : IDisposable
+    {
+        readonly string _temp = Path.Combine(Path.GetTempPath(), "handler-" + Guid.NewGuid().ToString("N"));
+
+        public ProtocolHandlerProgramTests()
+        {
+            Directory.CreateDirectory(_temp);
+            var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework") { Version = new Version(4, 0, 0, 0) }, AssemblyBuilderAccess.Save, _temp);
+            var module = builder.DefineDynamicModule("PresentationFramework", "PresentationFramework.dll");
+            module.DefineType("System.Windows.Window", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+            module.DefineType("System.Windows.Markup.IStyleConnector", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
+            builder.Save("PresentationFramework.dll");
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(_temp, true); } catch (IOException) { }
+        }
+
+        string Run(string arg)
+        {
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZenreTix.Mail.ProtocolHandler.exe");
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + arg) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            info.EnvironmentVariables["HOME"] = _temp;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(_temp, ".config");
+            info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(_temp, "registry");
+            info.EnvironmentVariables["MONO_PATH"] = _temp;
+            using (var process = Process.Start(info))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                process.StandardError.ReadToEndAsync();
+                Assert.True(process.WaitForExit(60000), "the handler did not end (a message box?)");
+                return output.Result;
+            }
+        }
+
+        [Fact]
+        public void RegisterAndUnregisterTheSoMailProtocol()
+        {
+            Run("/r");
+            var command = Path.Combine(_temp, "registry", "ClassesRoot", "somail", "shell", "open", "command", "values.xml");
+            Assert.Contains("ZenreTix.Mail.ProtocolHandler.exe&quot; &quot;%1&quot;", File.ReadAllText(command));
+            Assert.Contains("URL Protocol", File.ReadAllText(Path.Combine(_temp, "registry", "ClassesRoot", "somail", "values.xml")));
+
+            Run("/u");
+            Assert.False(Directory.Exists(Path.Combine(_temp, "registry", "ClassesRoot", "somail")));
+        }
+
+        [Fact]
+        public void HelpListsTheSwitches()
+        {
+            var output = Run("/?");
+            Assert.Contains("/r     Register the protocol handler", output);
+            Assert.Contains("/u     Unregister the protocol handler", output);
+        }
+    }
+
+    // somail: URLs through 010's own classes in this process: the Outlook stand-in lives in one process,
+    // so a child handler would get an Outlook of its own. The CRM stand-in serves the tasks.
+    [Collection("Site file")]
+    public class ProtocolHandlerTaskTests : IClassFixture<CrmServers>, IDisposable
+    {
+        readonly CrmServers _servers;
+        readonly string _dir;
+
+        public ProtocolHandlerTaskTests(CrmServers servers)
+        {
+            _servers = servers;
+            _dir = Path.Combine(servers.Temp, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_dir);
+            SiteInfo.SiteDirectoryOverride = _dir;
+        }
+
+        public void Dispose()
+        {
+            SiteInfo.SiteDirectoryOverride = null;
+        }
+
+        static string B64(string text)
+        {
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
+        }
+
+        static void Execute(string url)
+        {
+            new SydaLor.ProtocolHandler(url).Execute();
+        }
+
+        [Fact]
+        public void NewMailTaskOpensMailWithCrmDocumentsAndDeletesTheTask()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+
+            Execute("somail:outlook&taskid=" + B64("a1b2c3"));
+
+            var mail = new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem)
+                .Last(m => m != null && m.Subject == "Your contract and our prices");
+            Assert.Contains("contract and our price list", mail.Body);
+            Assert.Equal(new[] { "contract.txt", "pricelist.txt" }, mail.Attachments.Cast<Attachment>().Select(a => a.FileName).ToArray());
+            Assert.Contains("ola.hansen@acme.example", mail.Recipients.Cast<Recipient>().Select(r => r.Address));
+            Assert.False(_servers.Facade.Data.Tasks.ContainsKey("a1b2c3"));
+        }
+    }
+}
