@@ -119,5 +119,32 @@ namespace ZenreTix.Tests.ProtocolHandler
             Assert.Contains("ola.hansen@acme.example", mail.Recipients.Cast<Recipient>().Select(r => r.Address));
             Assert.False(_servers.Facade.Data.Tasks.ContainsKey("a1b2c3"));
         }
+        [Fact]
+        public void ReplyTaskOpensTheCrmMailAndRepliesToIt()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            var inspectors = new Application().Inspectors;
+            int before = inspectors.Count;
+
+            Execute("somail:outlook&taskid=" + B64("g7h8i9"));
+
+            var reply = inspectors.Cast<Inspector>().Skip(before).Select(i => i.CurrentItem as MailItem).Last(m => m != null);
+            Assert.StartsWith("RE:", reply.Subject, StringComparison.OrdinalIgnoreCase);
+            Assert.False(reply.Sent);
+            Assert.False(_servers.Facade.Data.Tasks.ContainsKey("g7h8i9"));
+        }
+
+        [Fact]
+        public void ConfigUrlWritesTheSite()
+        {
+            var configData = "ticket=" + B64("7T:abc") + "&companyName=" + B64("Acme AS");
+            Execute("somail:outlook&taskid=" + B64("config") + "&user=" + B64("jdoe") + "&url=" + B64(_servers.Facade.BaseUrl) + "&configdata=" + B64(configData));
+
+            var site = SiteInfo.Load();
+            Assert.Equal(_servers.Facade.BaseUrl + "Services/MailLinkService.svc", site.ServiceUrl);
+            Assert.Equal("jdoe", site.SoUsername);
+            Assert.Equal("7T:abc", site.Ticket);
+            Assert.Equal("Acme AS", site.Name);
+        }
     }
 }
