@@ -135,6 +135,19 @@ namespace ZenreTix.Tests.ProtocolHandler
         }
 
         [Fact]
+        public void PercentEncodedTaskWithPlainTextRecipientsKeepsTheirAddresses()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            _servers.Facade.Data.Tasks["plain"] = System.Xml.Linq.XElement.Parse(
+                "<zenretix><mails><mail action='new'><subject>Plain recipients</subject><to>kari@acme.example;per@acme.example</to><plainbody>Hello</plainbody></mail></mails></zenretix>");
+
+            Execute("somail:outlook&taskid=" + B64("plain").Replace("=", "%3D"));
+
+            var mail = new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem).Last(m => m != null && m.Subject == "Plain recipients");
+            Assert.Equal(new[] { "kari@acme.example", "per@acme.example" }, mail.Recipients.Cast<Recipient>().Select(r => r.Address).ToArray());
+        }
+
+        [Fact]
         public void ConfigUrlWritesTheSite()
         {
             var configData = "ticket=" + B64("7T:abc") + "&companyName=" + B64("Acme AS");

@@ -494,7 +494,7 @@ namespace SydaLor
       if (node != null)
       {
         string chunk = string.Empty;
-        if (node.ChildNodes == null || node.ChildNodes.Count == 0)
+        if (node.ChildNodes == null || node.SelectNodes("*").Count == 0) // plain text: no elements, the text is its one child
         {
           chunk = node.InnerText;
           //If there are more than one recipient in this 'chunk' (to, and cc has this), we MUST split it up before we add it to the db

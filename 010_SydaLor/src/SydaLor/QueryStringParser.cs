@@ -42,7 +42,7 @@ namespace SydaLor
                 if (arrKeyValue.Length == 2)
                 {
                     string Key = arrKeyValue[0].ToLower();
-                    string Value = arrKeyValue[1];
+                    string Value = Uri.UnescapeDataString(arrKeyValue[1]); // a browser percent-encodes Base64's '=' and '+'
                     _keyValuePairs[Key] = Value;
                     continue;
                 }
