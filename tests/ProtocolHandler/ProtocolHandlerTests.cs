@@ -148,6 +148,35 @@ namespace ZenreTix.Tests.ProtocolHandler
         }
 
         [Fact]
+        public void NewMailWithoutBodyGetsTheCrmMailBodyAndTheArchiveFlag()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            _servers.Facade.Data.Tasks["empty"] = System.Xml.Linq.XElement.Parse(
+                "<zenretix><mails><mail action='new'><subject>Empty mail</subject><to><personid>1</personid></to></mail></mails></zenretix>");
+
+            Execute("somail:outlook&taskid=" + B64("empty"));
+
+            var mail = new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem).Last(m => m != null && m.Subject == "Empty mail");
+            Assert.Contains("Kind regards", mail.HTMLBody);
+            Assert.DoesNotContain("{fullName}", mail.HTMLBody);
+            Assert.True(ArchiveFlagHelper.GetFor(mail));
+        }
+
+        [Fact]
+        public void SendTaskSendsTheMail()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            _servers.Facade.Data.Tasks["send"] = System.Xml.Linq.XElement.Parse(
+                "<zenretix><mails><mail action='send'><subject>Sent by the CRM</subject><to><name>Kari</name><address>kari@acme.example</address></to><plainbody>Hi</plainbody></mail></mails></zenretix>");
+
+            Execute("somail:outlook&taskid=" + B64("send"));
+
+            var sent = new Application().Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail).Items.Cast<object>().OfType<MailItem>();
+            Assert.Contains(sent, m => m.Subject == "Sent by the CRM" && m.Recipients.Cast<Recipient>().Any(r => r.Address == "kari@acme.example"));
+            Assert.False(_servers.Facade.Data.Tasks.ContainsKey("send"));
+        }
+
+        [Fact]
         public void ConfigUrlWritesTheSite()
         {
             var configData = "ticket=" + B64("7T:abc") + "&companyName=" + B64("Acme AS");
