@@ -17,12 +17,15 @@ namespace ZenreTix.Tests.ProtocolHandler
     // The handler program's switches, run as a child `mono` process with its own HOME and registry.
     // The program reads LocalPreferences first, which needs PresentationFramework (see tests/Client):
     // the child gets one with just the two types on MONO_PATH.
-    public class ProtocolHandlerProgramTests : IDisposable
+    [Collection("Site file")]
+    public class ProtocolHandlerProgramTests : IClassFixture<CrmServers>, IDisposable
     {
         readonly string _temp = Path.Combine(Path.GetTempPath(), "handler-" + Guid.NewGuid().ToString("N"));
+        readonly CrmServers _servers;
 
-        public ProtocolHandlerProgramTests()
+        public ProtocolHandlerProgramTests(CrmServers servers)
         {
+            _servers = servers;
             Directory.CreateDirectory(_temp);
             var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework") { Version = new Version(4, 0, 0, 0) }, AssemblyBuilderAccess.Save, _temp);
             var module = builder.DefineDynamicModule("PresentationFramework", "PresentationFramework.dll");
@@ -33,6 +36,7 @@ namespace ZenreTix.Tests.ProtocolHandler
 
         public void Dispose()
         {
+            SiteInfo.SiteDirectoryOverride = null;
             try { Directory.Delete(_temp, true); } catch (IOException) { }
         }
 
@@ -48,7 +52,11 @@ namespace ZenreTix.Tests.ProtocolHandler
             {
                 var output = process.StandardOutput.ReadToEndAsync();
                 process.StandardError.ReadToEndAsync();
-                Assert.True(process.WaitForExit(60000), "the handler did not end (a message box?)");
+                if (!process.WaitForExit(60000))
+                {
+                    process.Kill();
+                    Assert.True(false, "the handler did not end (a message box?)");
+                }
                 return output.Result;
             }
         }
@@ -71,6 +79,20 @@ namespace ZenreTix.Tests.ProtocolHandler
             var output = Run("/?");
             Assert.Contains("/r     Register the protocol handler", output);
             Assert.Contains("/u     Unregister the protocol handler", output);
+        }
+
+        // The program's own Outlook (the stand-in of the child process) prints what its inspector shows.
+        [Fact]
+        public void TaskUrlOpensTheMailInTheProgramsOutlook()
+        {
+            SiteInfo.SiteDirectoryOverride = Directory.CreateDirectory(Path.Combine(_temp, ".config", "ZenreTix", "MailLink")).FullName;
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+
+            var output = Run("\"somail:outlook&taskid=" + Convert.ToBase64String(Encoding.UTF8.GetBytes("a1b2c3")) + "\"");
+
+            Assert.Contains("Outlook: inspector shows new mail \"Your contract and our prices\"", output);
+            Assert.Contains("2 attachment(s): contract.txt, pricelist.txt", output);
+            Assert.False(_servers.Facade.Data.Tasks.ContainsKey("a1b2c3"));
         }
     }
 
