@@ -1,0 +1,214 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Text;
+using Microsoft.Office.Interop.Outlook;
+using Xunit;
+using ZenreTix.MailLink.Client.Authentication;
+using ZenreTix.MailLink.Outlook;
+using ZenreTix.Tests.Client;
+using Exception = System.Exception;
+
+namespace ZenreTix.Tests.ProtocolHandler
+{
+    // The handler program's switches, run as a child `mono` process with its own HOME and registry.
+    // The program reads LocalPreferences first, which needs PresentationFramework (see tests/Client):
+    // the child gets one with just the two types on MONO_PATH.
+    [Collection("Site file")]
+    public class ProtocolHandlerProgramTests : IClassFixture<CrmServers>, IDisposable
+    {
+        readonly string _temp = Path.Combine(Path.GetTempPath(), "handler-" + Guid.NewGuid().ToString("N"));
+        readonly CrmServers _servers;
+
+        public ProtocolHandlerProgramTests(CrmServers servers)
+        {
+            _servers = servers;
+            Directory.CreateDirectory(_temp);
+            var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework") { Version = new Version(4, 0, 0, 0) }, AssemblyBuilderAccess.Save, _temp);
+            var module = builder.DefineDynamicModule("PresentationFramework", "PresentationFramework.dll");
+            module.DefineType("System.Windows.Window", TypeAttributes.Public | TypeAttributes.Class).CreateType();
+            module.DefineType("System.Windows.Markup.IStyleConnector", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
+            builder.Save("PresentationFramework.dll");
+        }
+
+        public void Dispose()
+        {
+            SiteInfo.SiteDirectoryOverride = null;
+            try { Directory.Delete(_temp, true); } catch (IOException) { }
+        }
+
+        string Run(string arg)
+        {
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZenreTix.Mail.ProtocolHandler.exe");
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + arg) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            info.EnvironmentVariables["HOME"] = _temp;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(_temp, ".config");
+            info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(_temp, "registry");
+            info.EnvironmentVariables["MONO_PATH"] = _temp;
+            using (var process = Process.Start(info))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                process.StandardError.ReadToEndAsync();
+                if (!process.WaitForExit(60000))
+                {
+                    process.Kill();
+                    Assert.True(false, "the handler did not end (a message box?)");
+                }
+                return output.Result;
+            }
+        }
+
+        [Fact]
+        public void RegisterAndUnregisterTheSoMailProtocol()
+        {
+            Run("/r");
+            var command = Path.Combine(_temp, "registry", "ClassesRoot", "somail", "shell", "open", "command", "values.xml");
+            Assert.Contains("ZenreTix.Mail.ProtocolHandler.exe&quot; &quot;%1&quot;", File.ReadAllText(command));
+            Assert.Contains("URL Protocol", File.ReadAllText(Path.Combine(_temp, "registry", "ClassesRoot", "somail", "values.xml")));
+
+            Run("/u");
+            Assert.False(Directory.Exists(Path.Combine(_temp, "registry", "ClassesRoot", "somail")));
+        }
+
+        [Fact]
+        public void HelpListsTheSwitches()
+        {
+            var output = Run("/?");
+            Assert.Contains("/r     Register the protocol handler", output);
+            Assert.Contains("/u     Unregister the protocol handler", output);
+        }
+
+        // The program's own Outlook (the stand-in of the child process) prints what its inspector shows.
+        [Fact]
+        public void TaskUrlOpensTheMailInTheProgramsOutlook()
+        {
+            SiteInfo.SiteDirectoryOverride = Directory.CreateDirectory(Path.Combine(_temp, ".config", "ZenreTix", "MailLink")).FullName;
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+
+            var output = Run("\"somail:outlook&taskid=" + Convert.ToBase64String(Encoding.UTF8.GetBytes("a1b2c3")) + "\"");
+
+            Assert.Contains("Outlook: inspector shows new mail \"Your contract and our prices\"", output);
+            Assert.Contains("2 attachment(s): contract.txt, pricelist.txt", output);
+            Assert.False(_servers.Facade.Data.Tasks.ContainsKey("a1b2c3"));
+        }
+    }
+
+    // somail: URLs through 010's own classes in this process: the Outlook stand-in lives in one process,
+    // so a child handler would get an Outlook of its own. The CRM stand-in serves the tasks.
+    [Collection("Site file")]
+    public class ProtocolHandlerTaskTests : IClassFixture<CrmServers>, IDisposable
+    {
+        readonly CrmServers _servers;
+        readonly string _dir;
+
+        public ProtocolHandlerTaskTests(CrmServers servers)
+        {
+            _servers = servers;
+            _dir = Path.Combine(servers.Temp, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_dir);
+            SiteInfo.SiteDirectoryOverride = _dir;
+        }
+
+        public void Dispose()
+        {
+            SiteInfo.SiteDirectoryOverride = null;
+        }
+
+        static string B64(string text)
+        {
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
+        }
+
+        static void Execute(string url)
+        {
+            new SydaLor.ProtocolHandler(url).Execute();
+        }
+
+        [Fact]
+        public void NewMailTaskOpensMailWithCrmDocumentsAndDeletesTheTask()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+
+            Execute("somail:outlook&taskid=" + B64("a1b2c3"));
+
+            var mail = new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem)
+                .Last(m => m != null && m.Subject == "Your contract and our prices");
+            Assert.Contains("contract and our price list", mail.Body);
+            Assert.Equal(new[] { "contract.txt", "pricelist.txt" }, mail.Attachments.Cast<Attachment>().Select(a => a.FileName).ToArray());
+            Assert.Contains("ola.hansen@acme.example", mail.Recipients.Cast<Recipient>().Select(r => r.Address));
+            Assert.False(_servers.Facade.Data.Tasks.ContainsKey("a1b2c3"));
+        }
+        [Fact]
+        public void ReplyTaskOpensTheCrmMailAndRepliesToIt()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            var inspectors = new Application().Inspectors;
+            int before = inspectors.Count;
+
+            Execute("somail:outlook&taskid=" + B64("g7h8i9"));
+
+            var reply = inspectors.Cast<Inspector>().Skip(before).Select(i => i.CurrentItem as MailItem).Last(m => m != null);
+            Assert.StartsWith("RE:", reply.Subject, StringComparison.OrdinalIgnoreCase);
+            Assert.False(reply.Sent);
+            Assert.False(_servers.Facade.Data.Tasks.ContainsKey("g7h8i9"));
+        }
+
+        [Fact]
+        public void PercentEncodedTaskWithPlainTextRecipientsKeepsTheirAddresses()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            _servers.Facade.Data.Tasks["plain"] = System.Xml.Linq.XElement.Parse(
+                "<zenretix><mails><mail action='new'><subject>Plain recipients</subject><to>kari@acme.example;per@acme.example</to><plainbody>Hello</plainbody></mail></mails></zenretix>");
+
+            Execute("somail:outlook&taskid=" + B64("plain").Replace("=", "%3D"));
+
+            var mail = new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem).Last(m => m != null && m.Subject == "Plain recipients");
+            Assert.Equal(new[] { "kari@acme.example", "per@acme.example" }, mail.Recipients.Cast<Recipient>().Select(r => r.Address).ToArray());
+        }
+
+        [Fact]
+        public void NewMailWithoutBodyGetsTheCrmMailBodyAndTheArchiveFlag()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            _servers.Facade.Data.Tasks["empty"] = System.Xml.Linq.XElement.Parse(
+                "<zenretix><mails><mail action='new'><subject>Empty mail</subject><to><personid>1</personid></to></mail></mails></zenretix>");
+
+            Execute("somail:outlook&taskid=" + B64("empty"));
+
+            var mail = new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem).Last(m => m != null && m.Subject == "Empty mail");
+            Assert.Contains("Kind regards", mail.HTMLBody);
+            Assert.DoesNotContain("{fullName}", mail.HTMLBody);
+            Assert.True(ArchiveFlagHelper.GetFor(mail));
+        }
+
+        [Fact]
+        public void SendTaskSendsTheMail()
+        {
+            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            _servers.Facade.Data.Tasks["send"] = System.Xml.Linq.XElement.Parse(
+                "<zenretix><mails><mail action='send'><subject>Sent by the CRM</subject><to><name>Kari</name><address>kari@acme.example</address></to><plainbody>Hi</plainbody></mail></mails></zenretix>");
+
+            Execute("somail:outlook&taskid=" + B64("send"));
+
+            var sent = new Application().Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail).Items.Cast<object>().OfType<MailItem>();
+            Assert.Contains(sent, m => m.Subject == "Sent by the CRM" && m.Recipients.Cast<Recipient>().Any(r => r.Address == "kari@acme.example"));
+            Assert.False(_servers.Facade.Data.Tasks.ContainsKey("send"));
+        }
+
+        [Fact]
+        public void ConfigUrlWritesTheSite()
+        {
+            var configData = "ticket=" + B64("7T:abc") + "&companyName=" + B64("Acme AS");
+            Execute("somail:outlook&taskid=" + B64("config") + "&user=" + B64("jdoe") + "&url=" + B64(_servers.Facade.BaseUrl) + "&configdata=" + B64(configData));
+
+            var site = SiteInfo.Load();
+            Assert.Equal(_servers.Facade.BaseUrl + "Services/MailLinkService.svc", site.ServiceUrl);
+            Assert.Equal("jdoe", site.SoUsername);
+            Assert.Equal("7T:abc", site.Ticket);
+            Assert.Equal("Acme AS", site.Name);
+        }
+    }
+}
