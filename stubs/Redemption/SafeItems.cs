@@ -18,49 +18,33 @@ namespace Redemption
 {
     public interface _ISafeItem
     {
+        dynamic Item { get; set; }
+        [IndexerName("Fields")]
+        object this[int PropTag] { get; set; }
+        SafeRecipients Recipients { get; }
+        Attachments Attachments { get; }
+        string AuthKey { set; }
+        void Send();
+        void SaveAs(string Path, [Optional] object Type);
     }
 
     public interface ISafeMailItem : _ISafeItem
     {
-        dynamic Item { get; set; }
-        [IndexerName("Fields")]
-        object this[int PropTag] { get; set; }
         AddressEntry Sender { get; }
-        SafeRecipients Recipients { get; }
-        Attachments Attachments { get; }
-        string AuthKey { set; }
         string Body { get; set; }
         string HTMLBody { get; set; }
         string SenderEmailAddress { get; }
-        void Send();
-        void SaveAs(string Path, [Optional] object Type);
         void Import(string Path, int Type);
     }
 
     public interface ISafeMeetingItem : _ISafeItem
     {
-        dynamic Item { get; set; }
-        [IndexerName("Fields")]
-        object this[int PropTag] { get; set; }
         AddressEntry Sender { get; }
-        SafeRecipients Recipients { get; }
-        Attachments Attachments { get; }
-        string AuthKey { set; }
-        void Send();
-        void SaveAs(string Path, [Optional] object Type);
     }
 
     public interface ISafeReportItem : _ISafeItem
     {
-        dynamic Item { get; set; }
-        [IndexerName("Fields")]
-        object this[int PropTag] { get; set; }
-        SafeRecipients Recipients { get; }
-        Attachments Attachments { get; }
-        string AuthKey { set; }
         string Body { get; set; }
-        void Send();
-        void SaveAs(string Path, [Optional] object Type);
     }
 
     public interface ISafeRecipient
