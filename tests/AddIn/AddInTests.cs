@@ -18,22 +18,10 @@ namespace ZenreTix.Tests.AddIn
     /// the whole life-cycle is one test.
     /// </summary>
     [Collection("Site file")] // SiteInfo.SiteDirectoryOverride is one static setting
-    public class AddInTests : IClassFixture<CrmServers>, IDisposable
+    public class AddInTests : SiteFileTests
     {
-        readonly CrmServers _servers;
-        readonly string _dir;
-
-        public AddInTests(CrmServers servers)
+        public AddInTests(CrmServers servers) : base(servers)
         {
-            _servers = servers;
-            _dir = Path.Combine(servers.Temp, Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            SiteInfo.SiteDirectoryOverride = _dir;
-        }
-
-        public void Dispose()
-        {
-            SiteInfo.SiteDirectoryOverride = null;
         }
 
         class Host : IServiceProvider

@@ -95,13 +95,15 @@ namespace ZenreTix.Tests.Client
         }
     }
 
-    [Collection("Site file")] // SiteInfo.SiteDirectoryOverride is one static setting
-    public class ClientJobsTests : IClassFixture<CrmServers>, IDisposable
+    /// <summary>
+    /// Tests whose client reads the site from a default.site of their own, in a temporary folder.
+    /// </summary>
+    public abstract class SiteFileTests : IClassFixture<CrmServers>, IDisposable
     {
-        readonly CrmServers _servers;
-        readonly string _dir;
+        protected readonly CrmServers _servers;
+        protected readonly string _dir;
 
-        public ClientJobsTests(CrmServers servers)
+        protected SiteFileTests(CrmServers servers)
         {
             _servers = servers;
             _dir = Path.Combine(servers.Temp, Guid.NewGuid().ToString("N"));
@@ -112,6 +114,14 @@ namespace ZenreTix.Tests.Client
         public void Dispose()
         {
             SiteInfo.SiteDirectoryOverride = null;
+        }
+    }
+
+    [Collection("Site file")] // SiteInfo.SiteDirectoryOverride is one static setting
+    public class ClientJobsTests : SiteFileTests
+    {
+        public ClientJobsTests(CrmServers servers) : base(servers)
+        {
         }
 
         // The site as the configuration tool writes it: a web site with stored credentials.

@@ -99,22 +99,10 @@ namespace ZenreTix.Tests.ProtocolHandler
     // somail: URLs through 010's own classes in this process: the Outlook stand-in lives in one process,
     // so a child handler would get an Outlook of its own. The CRM stand-in serves the tasks.
     [Collection("Site file")]
-    public class ProtocolHandlerTaskTests : IClassFixture<CrmServers>, IDisposable
+    public class ProtocolHandlerTaskTests : SiteFileTests
     {
-        readonly CrmServers _servers;
-        readonly string _dir;
-
-        public ProtocolHandlerTaskTests(CrmServers servers)
+        public ProtocolHandlerTaskTests(CrmServers servers) : base(servers)
         {
-            _servers = servers;
-            _dir = Path.Combine(servers.Temp, Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_dir);
-            SiteInfo.SiteDirectoryOverride = _dir;
-        }
-
-        public void Dispose()
-        {
-            SiteInfo.SiteDirectoryOverride = null;
         }
 
         static string B64(string text)
