@@ -6,7 +6,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using ZenreTix.MailLink;
 
 namespace ZenreTix.Stubs.Crm
@@ -61,6 +63,8 @@ namespace ZenreTix.Stubs.Crm
                 var debug = host.Description.Behaviors.Find<ServiceDebugBehavior>();
                 debug.IncludeExceptionDetailInFaults = true;
                 debug.HttpHelpPageEnabled = false;
+                foreach (var endpoint in host.Description.Endpoints)
+                    endpoint.Behaviors.Add(new CloseConnections());
                 host.Open();
                 _hosts.Add(host);
             }
@@ -80,6 +84,24 @@ namespace ZenreTix.Stubs.Crm
             foreach (var host in _hosts)
                 host.Abort();
             _hosts.Clear();
+        }
+
+        // Every answer closes its connection: Mono's client loses a request now and then when it
+        // reuses a kept-alive connection (it waits for ever on a request it never sends).
+        class CloseConnections : IEndpointBehavior, IDispatchMessageInspector
+        {
+            public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher dispatcher) { dispatcher.DispatchRuntime.MessageInspectors.Add(this); }
+            public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection parameters) { }
+            public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime runtime) { }
+            public void Validate(ServiceEndpoint endpoint) { }
+            public object AfterReceiveRequest(ref Message request, IClientChannel channel, InstanceContext context) { return null; }
+
+            public void BeforeSendReply(ref Message reply, object state)
+            {
+                var http = new HttpResponseMessageProperty();
+                http.Headers["Connection"] = "close";
+                reply.Properties[HttpResponseMessageProperty.Name] = http;
+            }
         }
 
         internal void Trace(string line)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
@@ -21,31 +20,16 @@ namespace ZenreTix.Tests.Client
 {
     // Mono has no WPF (PresentationFramework). The client's LocalPreferences holds window settings
     // typed over 001's windows, so loading it needs System.Windows.Window and IStyleConnector to
-    // exist; where the assembly can't be found, tests get one with just these two empty types.
-    // Nothing WPF runs on them.
+    // exist; where the assembly can't be found, tests load the type-only stand-in
+    // (stubs/PresentationFramework), copied to mono/. Nothing WPF runs on it.
     static class WpfTypesForMono
     {
-        static Assembly _assembly;
+        public static readonly string Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mono");
 
         public static void Install()
         {
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
-            {
-                if (new AssemblyName(e.Name).Name != "PresentationFramework")
-                    return null;
-                lock (typeof(WpfTypesForMono))
-                {
-                    if (_assembly == null)
-                    {
-                        var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
-                        var module = builder.DefineDynamicModule("PresentationFramework");
-                        module.DefineType("System.Windows.Window", TypeAttributes.Public | TypeAttributes.Class).CreateType();
-                        module.DefineType("System.Windows.Markup.IStyleConnector", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
-                        _assembly = builder;
-                    }
-                    return _assembly;
-                }
-            };
+                new AssemblyName(e.Name).Name == "PresentationFramework" ? Assembly.LoadFrom(Path.Combine(Folder, "PresentationFramework.dll")) : null;
         }
     }
 

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Text;
 using Microsoft.Office.Interop.Outlook;
 using Xunit;
@@ -16,7 +15,7 @@ namespace ZenreTix.Tests.ProtocolHandler
 {
     // The handler program's switches, run as a child `mono` process with its own HOME and registry.
     // The program reads LocalPreferences first, which needs PresentationFramework (see tests/Client):
-    // the child gets one with just the two types on MONO_PATH.
+    // the child gets the type-only stand-in on MONO_PATH, as README starts it.
     [Collection("Site file")]
     public class ProtocolHandlerProgramTests : IClassFixture<CrmServers>, IDisposable
     {
@@ -27,11 +26,6 @@ namespace ZenreTix.Tests.ProtocolHandler
         {
             _servers = servers;
             Directory.CreateDirectory(_temp);
-            var builder = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework") { Version = new Version(4, 0, 0, 0) }, AssemblyBuilderAccess.Save, _temp);
-            var module = builder.DefineDynamicModule("PresentationFramework", "PresentationFramework.dll");
-            module.DefineType("System.Windows.Window", TypeAttributes.Public | TypeAttributes.Class).CreateType();
-            module.DefineType("System.Windows.Markup.IStyleConnector", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
-            builder.Save("PresentationFramework.dll");
         }
 
         public void Dispose()
@@ -47,7 +41,7 @@ namespace ZenreTix.Tests.ProtocolHandler
             info.EnvironmentVariables["HOME"] = _temp;
             info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(_temp, ".config");
             info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(_temp, "registry");
-            info.EnvironmentVariables["MONO_PATH"] = _temp;
+            info.EnvironmentVariables["MONO_PATH"] = WpfTypesForMono.Folder;
             using (var process = Process.Start(info))
             {
                 var output = process.StandardOutput.ReadToEndAsync();
