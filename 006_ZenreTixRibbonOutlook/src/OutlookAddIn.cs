@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using Microsoft.Office.Interop.Outlook;
 using ZenreTix.Mail;
+using ZenreTix.MailLink.Outlook;
 
 namespace ZenreTix.Ribbon.Outlook
 {
@@ -51,6 +52,8 @@ namespace ZenreTix.Ribbon.Outlook
             _eventHandler.InspectorNew += inspector => _inspectorState.Update(inspector);
             _eventHandler.InspectorActivated += () => _inspectorState.Update();
             _eventHandler.InspectorClose += inspector => _inspectorState.Unregister(inspector);
+            _eventHandler.MailSend += OnMailSend;
+            _eventHandler.MailSent += OnMailSent;
             _eventHandler.RegisterEvents();
 
             _sentItemsFolderHandler = new SentItemsFolderHandler(Application);
@@ -84,6 +87,25 @@ namespace ZenreTix.Ribbon.Outlook
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
+        }
+
+        // A mail written in Outlook whose archive flag was never set takes the user's preference; the
+        // flag is persisted on send, as IMAP keeps it outside the item.
+        private void OnMailSend(MailItem mailItem, ref bool cancel)
+        {
+            if (!ArchiveFlagHelper.HasValueSet(mailItem))
+                ArchiveFlagHelper.SetWhenTrue(mailItem, _mailLink.MailLink.Preferences.ArchiveMailSentFromMailClient);
+            ArchiveFlagHelper.PersistFlagsFor(mailItem);
+        }
+
+        // A flagged mail that reaches a sent items folder is archived, once.
+        private void OnMailSent(object item)
+        {
+            var mailItem = (MailItem)item;
+            if (!ArchiveFlagHelper.GetPersistedFlagsFor(mailItem))
+                return;
+            ArchiveFlagHelper.ClearPersistedFlagsFor(mailItem);
+            _mailLink.MailLink.ArchiveDocument(SoMailItemProvider.GetFor(mailItem));
         }
 
         private void OutlookAddIn_Shutdown(object sender, EventArgs e)

@@ -378,11 +378,11 @@ namespace ZenreTix.MailLink.Client
                             else if (progressState == FileUploadHelper.ProgressState.Finished)
                             {
                                 LocalPreferences.Instance.ArchiveAsDocument.GetFrom(_documentViewModel, window);
-                                window.Close();
                                 if (_documentViewModel.RemoveFromInbox)
                                 {
                                     _soMailItem.Delete();
                                 }
+                                window.Close();
                             }
                         };
 

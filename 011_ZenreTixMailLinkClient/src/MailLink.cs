@@ -2984,6 +2984,7 @@ namespace ZenreTix.MailLink.Client
 
                             if (langs.Count == 0)
                             {
+                                langs = new List<Match>();
                                 langs.Add(new Match()
                                 {
                                     Id = "0",
@@ -2993,7 +2994,7 @@ namespace ZenreTix.MailLink.Client
                             }
                             else
                             {
-                                var match = ((object)langs as Match[])[0];
+                                var match = langs.First();
                                 if (match.Text == "[SR_DD_DEFAULT]")
                                 {
                                     match.Text = ResourceStrings.SR_DD_DEFAULT;

@@ -52,6 +52,17 @@ namespace OutlookHost
             foreach (var id in new[] { "Microsoft.Outlook.Explorer", "Microsoft.Outlook.Mail.Read", "Microsoft.Outlook.Mail.Compose" }.Skip(_outlook2007 ? 1 : 0))
                 _ribbons[id] = new OfficeRibbon(extensibility, id);
             _explorer.Activate(); // the window comes to the front once the add-ins are loaded
+            // A message box waits for OK, which a user gives: the host gives it and says so.
+            var user = new System.Windows.Forms.Timer { Interval = 1000 };
+            user.Tick += (sender, e) =>
+            {
+                foreach (var box in System.Windows.Forms.Application.OpenForms.OfType<System.Windows.Forms.Form>().Where(f => f.Modal).ToList())
+                {
+                    Console.WriteLine("host: OK pressed in the message box \"" + box.Text + "\"");
+                    box.Close();
+                }
+            };
+            user.Start();
             Print("start");
 
             while (steps.Count > 0)
@@ -158,8 +169,9 @@ namespace OutlookHost
             foreach (var id in ribbon == null ? new string[0] : Controls(ribbon, ribbon.CustomUI, window))
             {
                 var label = ribbon.Get(id, "label", window);
+                var supertip = ribbon.Get(id, "supertip", window) as string;
                 if (label != null)
-                    Console.WriteLine("  " + id + " \"" + label + "\" enabled=" + (ribbon.Get(id, "enabled", window) ?? true));
+                    Console.WriteLine("  " + id + " \"" + label + "\" enabled=" + (ribbon.Get(id, "enabled", window) ?? true) + (string.IsNullOrEmpty(supertip) ? "" : " supertip=\"" + supertip + "\""));
             }
             var toolbar = _explorer.CommandBars.OfType<CommandBar>().Where(b => b.Name == "ZenreTix CommandBar");
             foreach (var control in Controls(toolbar.SelectMany(b => b.Controls.OfType<CommandBarControl>())))

@@ -153,7 +153,7 @@ namespace ZenreTix.Stubs.Crm
             foreach (var e in root.Elements("template"))
                 d.Templates.Add(new Template { Id = Int(e, "id"), Name = Str(e, "name"), FileName = Str(e, "file"), Contents = e.Elements("content").Select(c => new KeyValuePair<string, string>(Str(c, "language"), Text(c))).ToList() });
             foreach (var e in root.Elements("document"))
-                d.Documents.Add(new Document { Id = Int(e, "id"), Title = Str(e, "title"), FileName = Str(e, "file"), DocType = Int(e, "doctype"), CompanyId = Int(e, "company"), PersonId = Int(e, "person"), ProjectId = Int(e, "project"), SaleId = Int(e, "sale"), AuthorId = Int(e, "author"), VisibleFor = "-1", Completed = true, Date = (DateTime)e.Attribute("date"), Registered = (DateTime)e.Attribute("date"), Content = Encoding.UTF8.GetBytes(Text(e)) });
+                d.Documents.Add(new Document { Id = Int(e, "id"), Title = Str(e, "title"), FileName = Str(e, "file"), DocType = Int(e, "doctype"), CompanyId = Int(e, "company"), PersonId = Int(e, "person"), ProjectId = Int(e, "project"), SaleId = Int(e, "sale"), AuthorId = Int(e, "author"), VisibleFor = "-1", Completed = true, Date = (DateTime)e.Attribute("date"), Registered = (DateTime)e.Attribute("date"), ForeignKey = (string)e.Attribute("foreignKey"), Content = Encoding.UTF8.GetBytes(Text(e)) });
             foreach (var e in root.Elements("mailbox"))
                 d.Mailboxes.Add(new Mailbox { Id = Int(e, "id"), Name = Str(e, "name"), Category = Str(e, "category"), Priority = Str(e, "priority"), Owner = Str(e, "owner") });
             foreach (var e in root.Elements("ticket"))

@@ -17,3 +17,20 @@ namespace System.Windows.Markup
     {
     }
 }
+
+namespace System.Windows
+{
+    // Declared because Mono compiles a whole method at once: a method that may show a message box
+    // (the look-up of a sender, when the sender is unknown) can't run without it. It shows none.
+    public class MessageBox
+    {
+        public static MessageBoxResult Show(string messageBoxText, string caption)
+        {
+            throw new NotSupportedException("WPF does not run under Mono.");
+        }
+    }
+
+    public enum MessageBoxResult
+    {
+    }
+}
