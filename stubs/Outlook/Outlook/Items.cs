@@ -242,6 +242,31 @@ namespace Microsoft.Office.Interop.Outlook
             return Describe();
         }
 
+        /// <summary>Resolves the recipients, raises Send and closes the item's inspector; false when a handler cancelled.</summary>
+        internal bool BeginSend()
+        {
+            if (RecipientsImpl.Count == 0)
+                throw new COMException("There must be at least one name or contact group in the To, Cc, or Bcc box.");
+            if (!RecipientsImpl.ResolveAll())
+                throw new COMException("Outlook does not recognize one or more names.");
+            if (!RaiseSend())
+                return false;
+            if (VisibleInspector != null)
+                VisibleInspector.CloseWindow();
+            return true;
+        }
+
+        /// <summary>Stamps the item as sent by the current user and moves it to Sent Items.</summary>
+        internal void MarkSent()
+        {
+            SenderName = SessionImpl.CurrentUserName;
+            SenderEmailAddress = SessionImpl.CurrentUserAddress;
+            SentOn = ReceivedTime = DateTime.Now;
+            Sent = true;
+            Console.WriteLine("Outlook: sent " + Describe());
+            MoveTo((MAPIFolderClass)SaveSentMessageFolder);
+        }
+
         #region Events
 
         internal bool RaiseOpen() { return Sinks.RaiseCancelable(_open, "Open", false); }
@@ -302,29 +327,15 @@ namespace Microsoft.Office.Interop.Outlook
         {
             if (Sent)
                 throw new COMException("This message has already been sent.");
-            if (RecipientsImpl.Count == 0)
-                throw new COMException("There must be at least one name or contact group in the To, Cc, or Bcc box.");
-            if (!RecipientsImpl.ResolveAll())
-                throw new COMException("Outlook does not recognize one or more names.");
-            if (!RaiseSend())
-                return;
-
-            if (VisibleInspector != null)
-                VisibleInspector.CloseWindow();
-            CompleteSend();
+            if (BeginSend())
+                CompleteSend();
         }
 
         internal void CompleteSend()
         {
-            var session = SessionImpl;
-            SenderName = session.CurrentUserName;
-            SenderEmailAddress = session.CurrentUserAddress;
-            SentOn = ReceivedTime = DateTime.Now;
             InternetMessageId = InternetMessageId ?? "<" + Guid.NewGuid().ToString("N") + "@" + Environment.MachineName.ToLowerInvariant() + ">";
-            Sent = true;
             UnRead = false;
-            Console.WriteLine("Outlook: sent " + Describe());
-            MoveTo((MAPIFolderClass)SaveSentMessageFolder);
+            MarkSent();
         }
 
         public MailItem Reply()
@@ -392,21 +403,8 @@ namespace Microsoft.Office.Interop.Outlook
         /// <summary>Sends the request to its recipients and moves it to Sent Items.</summary>
         public void Send()
         {
-            if (RecipientsImpl.Count == 0)
-                throw new COMException("There must be at least one name or contact group in the To, Cc, or Bcc box.");
-            if (!RecipientsImpl.ResolveAll())
-                throw new COMException("Outlook does not recognize one or more names.");
-            if (!RaiseSend())
-                return;
-
-            if (VisibleInspector != null)
-                VisibleInspector.CloseWindow();
-            SenderName = SessionImpl.CurrentUserName;
-            SenderEmailAddress = SessionImpl.CurrentUserAddress;
-            SentOn = ReceivedTime = DateTime.Now;
-            Sent = true;
-            Console.WriteLine("Outlook: sent " + Describe());
-            MoveTo((MAPIFolderClass)SaveSentMessageFolder);
+            if (BeginSend())
+                MarkSent();
         }
 
         public override string Describe()
