@@ -5,7 +5,6 @@ using System.Threading;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Xunit;
-using ZenreTix.MailLink.Client.Authentication;
 using ZenreTix.MailLink.Outlook;
 using ZenreTix.Ribbon.Outlook;
 using ZenreTix.Tests.Client;
@@ -57,7 +56,7 @@ namespace ZenreTix.Tests.AddIn
 
         public AddInTests(CrmServers servers, StartedAddIn outlook) : base(servers)
         {
-            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            SaveSite(_servers.Facade);
             _outlook = outlook;
             _outlook.Start();
         }
@@ -168,7 +167,7 @@ namespace ZenreTix.Tests.AddIn
         [Fact]
         public void Outlook2007GetsTheLegacyToolbarAndTemplates()
         {
-            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            SaveSite(_servers.Facade);
             var app = new Application();
             ((ApplicationClass)app).Version = "12.0.0.0";
             app.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox).Display();

@@ -99,6 +99,12 @@ namespace ZenreTix.Tests.Client
         {
             SiteInfo.SiteDirectoryOverride = null;
         }
+
+        // The site as the configuration tool writes it: a web site with stored credentials.
+        internal static void SaveSite(CrmServer server, string ticket = "")
+        {
+            new SiteInfo(server.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret", Ticket = ticket }.Save();
+        }
     }
 
     [Collection("Site file")] // SiteInfo.SiteDirectoryOverride is one static setting
@@ -108,10 +114,9 @@ namespace ZenreTix.Tests.Client
         {
         }
 
-        // The site as the configuration tool writes it: a web site with stored credentials.
         MailLinkClient Client(CrmServer server, string ticket = "")
         {
-            new SiteInfo(server.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret", Ticket = ticket }.Save();
+            SaveSite(server, ticket);
             return new MailLinkClient { MailClient = "Outlook", MailClientVersion = "16.0" };
         }
 

@@ -80,7 +80,7 @@ namespace ZenreTix.Tests.ProtocolHandler
         public void TaskUrlOpensTheMailInTheProgramsOutlook()
         {
             SiteInfo.SiteDirectoryOverride = Directory.CreateDirectory(Path.Combine(_temp, ".config", "ZenreTix", "MailLink")).FullName;
-            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            SiteFileTests.SaveSite(_servers.Facade);
 
             var output = Run("\"somail:outlook&taskid=" + Convert.ToBase64String(Encoding.UTF8.GetBytes("a1b2c3")) + "\"");
 
@@ -109,15 +109,20 @@ namespace ZenreTix.Tests.ProtocolHandler
             new SydaLor.ProtocolHandler(url).Execute();
         }
 
+        // The newest mail of that subject that Outlook shows in an inspector.
+        static MailItem Shown(string subject)
+        {
+            return new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem).Last(m => m != null && m.Subject == subject);
+        }
+
         [Fact]
         public void NewMailTaskOpensMailWithCrmDocumentsAndDeletesTheTask()
         {
-            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            SaveSite(_servers.Facade);
 
             Execute("somail:outlook&taskid=" + B64("a1b2c3"));
 
-            var mail = new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem)
-                .Last(m => m != null && m.Subject == "Your contract and our prices");
+            var mail = Shown("Your contract and our prices");
             Assert.Contains("contract and our price list", mail.Body);
             Assert.Equal(new[] { "contract.txt", "pricelist.txt" }, mail.Attachments.Cast<Attachment>().Select(a => a.FileName).ToArray());
             Assert.Contains("ola.hansen@acme.example", mail.Recipients.Cast<Recipient>().Select(r => r.Address));
@@ -126,7 +131,7 @@ namespace ZenreTix.Tests.ProtocolHandler
         [Fact]
         public void ReplyTaskOpensTheCrmMailAndRepliesToIt()
         {
-            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            SaveSite(_servers.Facade);
             var inspectors = new Application().Inspectors;
             int before = inspectors.Count;
 
@@ -141,26 +146,26 @@ namespace ZenreTix.Tests.ProtocolHandler
         [Fact]
         public void PercentEncodedTaskWithPlainTextRecipientsKeepsTheirAddresses()
         {
-            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            SaveSite(_servers.Facade);
             _servers.Facade.Data.Tasks["plain"] = System.Xml.Linq.XElement.Parse(
                 "<zenretix><mails><mail action='new'><subject>Plain recipients</subject><to>kari@acme.example;per@acme.example</to><plainbody>Hello</plainbody></mail></mails></zenretix>");
 
             Execute("somail:outlook&taskid=" + B64("plain").Replace("=", "%3D"));
 
-            var mail = new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem).Last(m => m != null && m.Subject == "Plain recipients");
+            var mail = Shown("Plain recipients");
             Assert.Equal(new[] { "kari@acme.example", "per@acme.example" }, mail.Recipients.Cast<Recipient>().Select(r => r.Address).ToArray());
         }
 
         [Fact]
         public void NewMailWithoutBodyGetsTheCrmMailBodyAndTheArchiveFlag()
         {
-            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            SaveSite(_servers.Facade);
             _servers.Facade.Data.Tasks["empty"] = System.Xml.Linq.XElement.Parse(
                 "<zenretix><mails><mail action='new'><subject>Empty mail</subject><to><personid>1</personid></to></mail></mails></zenretix>");
 
             Execute("somail:outlook&taskid=" + B64("empty"));
 
-            var mail = new Application().Inspectors.Cast<Inspector>().Select(i => i.CurrentItem as MailItem).Last(m => m != null && m.Subject == "Empty mail");
+            var mail = Shown("Empty mail");
             Assert.Contains("Kind regards", mail.HTMLBody);
             Assert.DoesNotContain("{fullName}", mail.HTMLBody);
             Assert.True(ArchiveFlagHelper.GetFor(mail));
@@ -169,7 +174,7 @@ namespace ZenreTix.Tests.ProtocolHandler
         [Fact]
         public void SendTaskSendsTheMail()
         {
-            new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret" }.Save();
+            SaveSite(_servers.Facade);
             _servers.Facade.Data.Tasks["send"] = System.Xml.Linq.XElement.Parse(
                 "<zenretix><mails><mail action='send'><subject>Sent by the CRM</subject><to><name>Kari</name><address>kari@acme.example</address></to><plainbody>Hi</plainbody></mail></mails></zenretix>");
 
