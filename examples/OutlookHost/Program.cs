@@ -4,7 +4,7 @@
  * VSTO runtime does, loads its ribbons as Office does, runs the steps it is given and prints after
  * each the active window's ribbon (and, as Outlook 2007, the add-in's toolbar).
  *   OutlookHost.exe [--outlook2007] mail.eml... -- step...
- *   steps: select N | click ID | new | send | somail URL | wait S | quit
+ *   steps: select N | click ID | new | send | contact FIRST LAST ADDRESS COMPANY | somail URL | wait S | quit
  */
 using System;
 using System.Collections.Generic;
@@ -13,6 +13,7 @@ using System.Threading;
 using System.Xml.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
+using Redemption;
 using ZenreTix.Ribbon.Outlook;
 
 namespace OutlookHost
@@ -68,10 +69,10 @@ namespace OutlookHost
             while (steps.Count > 0)
             {
                 var step = steps.Dequeue();
-                var arg = new[] { "select", "click", "somail", "wait" }.Contains(step) ? steps.Dequeue() : null;
+                var args = Enumerable.Range(0, step == "contact" ? 4 : new[] { "select", "click", "somail", "wait" }.Contains(step) ? 1 : 0).Select(i => steps.Dequeue()).ToArray();
                 try
                 {
-                    Do(step, arg, inbox);
+                    Do(step, args, inbox);
                 }
                 catch (System.Exception ex)
                 {
@@ -79,12 +80,13 @@ namespace OutlookHost
                 }
                 if (step == "quit")
                     return;
-                Print(step + (arg == null ? "" : " " + arg));
+                Print(string.Join(" ", new[] { step }.Concat(args)));
             }
         }
 
-        void Do(string step, string arg, MAPIFolder inbox)
+        void Do(string step, string[] args, MAPIFolder inbox)
         {
+            var arg = args.FirstOrDefault();
             switch (step)
             {
                 case "select":
@@ -106,6 +108,11 @@ namespace OutlookHost
                     break;
                 case "send":
                     ((MailItem)_app.ActiveInspector().CurrentItem).Send();
+                    break;
+                case "contact": // a contact the user saved: a mail user of the session's address book, with its SMTP address
+                    var entry = new RDOAddressEntry { FirstName = args[0], LastName = args[1], SMTPAddress = args[2], CompanyName = args[3] };
+                    entry.SetContact(new RDOContactItem { EntryID = Guid.NewGuid().ToString("N"), Email1AddressType = "SMTP", Email1Address = args[2] });
+                    new RDOSession { MAPIOBJECT = _app.Session.MAPIOBJECT }.AddressBook.DefaultAddressList.AddressEntries.Add(entry);
                     break;
                 case "somail": // Windows starts the protocol handler; its code runs here, on this one Outlook
                     SydaLor.ProtocolHandlerImplementation.Main(new[] { arg });

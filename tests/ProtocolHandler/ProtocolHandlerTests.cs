@@ -185,6 +185,27 @@ namespace ZenreTix.Tests.ProtocolHandler
             Assert.False(_servers.Facade.Data.Tasks.ContainsKey("send"));
         }
 
+        // The task of an import from Outlook: the mail users of Outlook's address book go to the CRM's import batch.
+        [Fact]
+        public void ImportTaskUploadsTheAddressBooksMailUsersToTheBatch()
+        {
+            SaveSite(_servers.Facade);
+            var book = new Redemption.RDOSession { MAPIOBJECT = new Application().Session.MAPIOBJECT }.AddressBook.DefaultAddressList.AddressEntries;
+            var known = new Redemption.RDOAddressEntry { FirstName = "Kari", LastName = "Nordmann" };
+            known.SetContact(new Redemption.RDOContactItem { EntryID = "kari", Email1AddressType = "SMTP", Email1Address = "kari@acme.example" });
+            book.Add(known);
+            book.Add(new Redemption.RDOAddressEntry { FirstName = "Per", LastName = "Olsen", SMTPAddress = "per.olsen@fjord.example", CompanyName = "Fjord Shipping AS" });
+            book.Add(new Redemption.RDOAddressEntry { DisplayType = 1, LastName = "Sales team", SMTPAddress = "sales@acme.example" });
+
+            Execute("somail:outlook&taskid=" + B64("imp001") + "&batchTaskId=9");
+
+            var data = _servers.Facade.Data;
+            var per = data.PersonsByEmail("per.olsen@fjord.example").Single();
+            Assert.Equal("Fjord Shipping AS", data.Companies.Single(c => c.Id == per.CompanyId).Name);
+            Assert.Equal(2, data.ImportedRows[9]);
+            Assert.False(data.Tasks.ContainsKey("imp001"));
+        }
+
         [Fact]
         public void ConfigUrlWritesTheSite()
         {
