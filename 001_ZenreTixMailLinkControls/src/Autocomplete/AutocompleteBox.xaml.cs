@@ -519,6 +519,7 @@ namespace ZenreTix.MailLink.Controls.Autocomplete
             // Set through the field, so the Items setter's ShowingPopup event and index reset are
             // skipped; the notification below still closes the popup.
             _items = new List<Match>();
+            CancelPendingLookup();
             ShowHistoryMatches = false;
             OnPropertyChanged("Items");
 
@@ -799,6 +800,7 @@ namespace ZenreTix.MailLink.Controls.Autocomplete
             // searches again.
             if (completeBox.Text.Length == 0)
             {
+                CancelPendingLookup();
                 this.Items = new List<Match>();
                 _lastSearchText = string.Empty;
             }
@@ -858,8 +860,39 @@ namespace ZenreTix.MailLink.Controls.Autocomplete
             {
                 var searchState = o as SearchState;
                 var asyncCall = new GetMatchesDelegate(UpdateMatchesAsync);
-                asyncCall.BeginInvoke(searchState.SearchText, searchState.RestrictionId, searchState.CurrentCulture,searchState.AsyncOperation, null, null);
+                asyncCall.BeginInvoke(searchState.SearchText, searchState.RestrictionId, searchState.CurrentCulture,searchState.AsyncOperation, ar =>
+                {
+                    try
+                    {
+                        asyncCall.EndInvoke(ar);
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine("autocomplete lookup failed: " + ex.Message);
+                        lock (_currentLookups)
+                        {
+                            if (_currentLookups.Any() && _currentLookups.Last() == searchState.AsyncOperation)
+                                _currentLookups.Clear();
+                        }
+                    }
+                }, null);
             }, state, 500, Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// Drops the pending timer and any running lookups, so none of them publish results.
+        /// </summary>
+        private void CancelPendingLookup()
+        {
+            if (_lastSearchTimer != null)
+            {
+                _lastSearchTimer.Dispose();
+                _lastSearchTimer = null;
+            }
+            lock (_currentLookups)
+            {
+                _currentLookups.Clear();
+            }
         }
 
         private delegate void GetMatchesDelegate(string searchText, string restrictionId, CultureInfo culture, AsyncOperation asyncOp);
