@@ -30,6 +30,7 @@ namespace ZenreTix.MailLink.Controls.Autocomplete
         public ICollection<Match> GetMatches(string text, string parentId="")
         {
             ICollection<Match> matches = Service.GetMatchesByType(MatchType.UserGroup, text, parentId);
+            if (matches == null) return null;
             return doTransform(matches).Where(m => m.Text.StartsWith(text, StringComparison.InvariantCultureIgnoreCase)).OrderBy(m => m.Text).ToList();
         }
 
