@@ -157,13 +157,13 @@ namespace ZenreTix.MailLink.Controls.Helpers
         {
             var targetButton = o as Button;
             var text = args.NewValue as string;
-            if (text.Length > 0)
+            if (!string.IsNullOrEmpty(text))
             {
                 if (text[0] == '&')
                 {
                     text = "_" + text.Substring(1, text.Length - 1);
-                    targetButton.Content = text;
                 }
+                targetButton.Content = text;
             }
         }
 
@@ -186,7 +186,7 @@ namespace ZenreTix.MailLink.Controls.Helpers
         {
             var targetCheckbox = o as CheckBox;
             var text = args.NewValue as string;
-            if (text.Length > 0)
+            if (!string.IsNullOrEmpty(text))
             {
                 var pos = text.IndexOf('&');
                 if (pos >= 0)
@@ -222,7 +222,7 @@ namespace ZenreTix.MailLink.Controls.Helpers
         {
             var targetColumn = sender as DataGridColumn;
             var text = args.NewValue as string;
-            if (text.Length > 0)
+            if (!string.IsNullOrEmpty(text))
             {
                 text = text.Replace(":", "");
                 targetColumn.Header = text;
@@ -298,6 +298,7 @@ namespace ZenreTix.MailLink.Controls.Helpers
         static void OnDoubleClickCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
             var target = obj as Selector;
+            target.MouseDoubleClick -= DoubleClicked;
             target.MouseDoubleClick += DoubleClicked;
         }
 
@@ -307,7 +308,7 @@ namespace ZenreTix.MailLink.Controls.Helpers
             if (target.SelectedItem != null)
             {
                 var comm = GetDoubleClickCommand(target);
-                if (comm.CanExecute(null))
+                if (comm != null && comm.CanExecute(null))
                 {
                     comm.Execute(null);
                 }
@@ -335,6 +336,7 @@ namespace ZenreTix.MailLink.Controls.Helpers
 
             if (targetListBox != null)
             {
+                targetListBox.SelectionChanged -= selectedItems_SelectionChanged;
                 targetListBox.SelectionChanged += selectedItems_SelectionChanged;
             }
         }
