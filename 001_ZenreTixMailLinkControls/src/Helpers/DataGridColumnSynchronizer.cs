@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -167,12 +168,14 @@ namespace ZenreTix.MailLink.Controls.Helpers
                 {
                     hasStar = true;
                     width = width.Replace("*", "");
+                    if (width.Trim().Length == 0)
+                        width = "1";
                 }
 
                 var units = hasStar ? DataGridLengthUnitType.Star : DataGridLengthUnitType.Pixel;
 
                 double widthAsDouble = 0;
-                bool canWork = double.TryParse(width, out widthAsDouble);
+                bool canWork = double.TryParse(width, NumberStyles.Float, CultureInfo.CurrentCulture, out widthAsDouble);
                 if (!canWork)
                 {
                     width = width.Replace(".", ",");
