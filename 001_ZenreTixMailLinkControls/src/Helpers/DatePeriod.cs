@@ -17,12 +17,12 @@ namespace ZenreTix.MailLink.Controls.Helpers
         {
             var per = new DatePeriod();
 
-            var dtNow = DateTime.Today;
+            var dtNow = DateTime.Today.AddDays(1).AddSeconds(-1);
 
             var firstDayThisMonth = GetFirstDayOfMonth();
             var firstDayThisYear = GetFirstDayOfYear();
-            var lastDayThisMonth = GetLastDayOfMonth();
-            var lastDayThisYear = GetLastDayOfYear();
+            var lastDayThisMonth = GetLastDayOfMonth().AddDays(1).AddSeconds(-1);
+            var lastDayThisYear = GetLastDayOfYear().AddDays(1).AddSeconds(-1);
 
             var firstDayThisWeek = GetFirstDayThisWeek();
             var lastDayThisWeek = GetLastDayThisWeek();
