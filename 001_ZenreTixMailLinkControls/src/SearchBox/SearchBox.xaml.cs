@@ -254,6 +254,10 @@ namespace ZenreTix.MailLink.Controls.SearchBox
 			// same text again searches again.
 			if (completeBox.Text.Length == 0)
 			{
+				lock (_currentLookups)
+				{
+					_currentLookups.Clear();
+				}
 				Items = new List<Match>();
 				_lastSearchText = string.Empty;
 			}
@@ -305,7 +309,22 @@ namespace ZenreTix.MailLink.Controls.SearchBox
 			{
 				SearchState state = (o as SearchState);
 				GetMatchesDelegate del = new GetMatchesDelegate(UpdateMatchesAsync);
-				del.BeginInvoke(state.SearchText, state.RestrictionId, state.CurrentCulture, state.AsyncOperation, null, null);
+				del.BeginInvoke(state.SearchText, state.RestrictionId, state.CurrentCulture, state.AsyncOperation, ar =>
+				{
+					try
+					{
+						del.EndInvoke(ar);
+					}
+					catch (Exception ex)
+					{
+						Trace.WriteLine("autocomplete lookup failed: " + ex.Message);
+						lock (_currentLookups)
+						{
+							if (_currentLookups.Any() && _currentLookups.Last() == state.AsyncOperation)
+								_currentLookups.Clear();
+						}
+					}
+				}, null);
 			}, searchState, 500, Timeout.Infinite);
 		}
 
