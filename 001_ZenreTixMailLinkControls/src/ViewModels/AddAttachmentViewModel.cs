@@ -569,13 +569,13 @@ public class AddAttachmentViewModel : CommonViewModel
 
     private void ResetTemplates()
     {
-        _companyAttachments = new List<AttachmentInfo>();
-        _contactAttachments = new List<AttachmentInfo>();
-        _projectAttachments = new List<AttachmentInfo>();
-        _saleAttachments = new List<AttachmentInfo>();
-        _selectionAttachments = new List<AttachmentInfo>();
-        _templateAttachments = new List<AttachmentInfo>();
-        _userAttachments = new List<AttachmentInfo>();
+        CompanyAttachments = new List<AttachmentInfo>();
+        ContactAttachments = new List<AttachmentInfo>();
+        ProjectAttachments = new List<AttachmentInfo>();
+        SaleAttachments = new List<AttachmentInfo>();
+        SelectionAttachments = new List<AttachmentInfo>();
+        TemplateAttachments = new List<AttachmentInfo>();
+        UserAttachments = new List<AttachmentInfo>();
     }
 }
 }
