@@ -34,7 +34,7 @@ namespace ZenreTix.Mail
                 {
                     return _logFile;
                 }
-                return GetExpandedFilename(_logFile);
+                return string.IsNullOrEmpty(_logFile) ? _logFile : GetExpandedFilename(_logFile);
             }
             set
             {
@@ -363,7 +363,7 @@ namespace ZenreTix.Mail
                     }
                     else
                     {
-                        var parameterString = string.Join(", ", parameters.Select(x => x.ToString()).ToArray());
+                        var parameterString = string.Join(", ", parameters.Select(x => x == null ? "null" : x.ToString()).ToArray());
                         fullName = string.Format("{0} ({1})", sectionName, parameterString);
                     }
 
@@ -380,7 +380,7 @@ namespace ZenreTix.Mail
 
             public DisposableLogBlock(string title)
             {
-                _indent++;
+                Interlocked.Increment(ref _indent);
 
                 _title = title;
                 _created = DateTime.Now;
@@ -434,7 +434,7 @@ namespace ZenreTix.Mail
                 string suffix = string.Format("Total duration {0}ms", time);
                 Log(action, suffix);
 
-                _indent--;
+                Interlocked.Decrement(ref _indent);
             }
         }
     }
