@@ -11,9 +11,10 @@ namespace ZenreTix.MailLink.ClientConfiguration
         public static void Register()
         {
             var registrySpec = new OutlookRegistrySpec(GetInstalledLocation());
-            var registry = new RegistrySerializer(registrySpec);
-
-            registry.PersistObject(registrySpec);
+            using (var registry = new RegistrySerializer(registrySpec))
+            {
+                registry.PersistObject(registrySpec);
+            }
         }
 
         public static void RegisterSystemWide()
@@ -63,9 +64,10 @@ namespace ZenreTix.MailLink.ClientConfiguration
         internal static void Unregister()
         {
             var registrySpec = new OutlookRegistrySpec(GetInstalledLocation());
-            var registry = new RegistrySerializer(registrySpec);
-
-            registry.DeleteObject(registrySpec);
+            using (var registry = new RegistrySerializer(registrySpec))
+            {
+                registry.DeleteObject(registrySpec);
+            }
         }
 
         private static IEnumerable<RegistryKey> GetHives(RegistryHive hive)
