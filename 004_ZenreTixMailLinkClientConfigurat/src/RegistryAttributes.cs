@@ -37,8 +37,9 @@ namespace ZenreTix.MailLink.ClientConfiguration
                     return RegistryValueKind.String;
                 if (o is int)
                     return RegistryValueKind.DWord;
+                return RegistryValueKind.String;
             }
-            return RegistryValueKind.String;
+            return ValueKind;
 
         }
     }
