@@ -74,7 +74,8 @@ namespace ZenreTix.SuperId.WinClient.OAuth {
 
 		public virtual void HandleCallback(HttpListenerRequest request)
 		{
-			var formData = GetFormData(request);
+			var formData = GetFormData(request)
+				?? (ResponseMode == ResponseMode.Query ? request.QueryString.AllKeys.Where(k => k != null).ToDictionary(k => k, k => request.QueryString[k]) : new Dictionary<string, string>());
 			formData.TryGetValue("code", out var code);
 			formData.TryGetValue("error", out var error);
 			formData.TryGetValue("state", out var state);
@@ -162,6 +163,8 @@ namespace ZenreTix.SuperId.WinClient.OAuth {
 					var listener = new HttpListener();
 					listener.Prefixes.Add(redirectUriBuilder.ToString() + "/");
 					listener.Start();
+					try
+					{
 
 					var autoStartUrl = url.ToString();
 					if (UseLandingPage)
@@ -206,6 +209,7 @@ namespace ZenreTix.SuperId.WinClient.OAuth {
 						}
 						else if (context.Request.Url.AbsolutePath.Contains("cancel"))
 						{
+							context.Response.Close();
 							connection.Event.Set();
 							return;
 						}
@@ -241,7 +245,11 @@ namespace ZenreTix.SuperId.WinClient.OAuth {
 							break;
 					}
 
-					listener.Stop();
+					}
+					finally
+					{
+						listener.Close();
+					}
 				}
 				catch (HttpListenerException ex)
 				{
