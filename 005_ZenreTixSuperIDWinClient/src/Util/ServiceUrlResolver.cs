@@ -26,7 +26,7 @@ namespace ZenreTix.SuperId.WinClient.Util
 		{
 			var rootUrl = GetSiteRootUrlFor(installationUrl);
 			var result = new UriBuilder(rootUrl);
-			result.Path = result.Path + "Services/" + serviceName;
+			result.Path = result.Path.TrimEnd('/') + "/Services/" + serviceName;
 
 			return result.Uri;
 		}
