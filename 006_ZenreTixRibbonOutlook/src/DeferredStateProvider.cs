@@ -26,7 +26,7 @@ namespace ZenreTix.Ribbon.Outlook
             {
                 return ComSafeHelper.For(this)
                     .With(i => i.Context)
-                    .Do(i => _states[i]);
+                    .Do(i => { lock (_states) return _states[i]; });
             }
 
             set
@@ -76,7 +76,8 @@ namespace ZenreTix.Ribbon.Outlook
             }
 
             uint updateIdentifier = GetIdentifier();
-            _updateIdentifier[context] = updateIdentifier;
+            lock (_updateIdentifier)
+                _updateIdentifier[context] = updateIdentifier;
 
             Thread thread = Defer.CreateThread(() =>
             {
@@ -104,7 +105,8 @@ namespace ZenreTix.Ribbon.Outlook
                             _states[context] = state;
                     }
 
-                    context = null;
+                    if (!releaseContext)
+                        context = null;
 
                     if (completionCallback != null)
                         completionCallback(state);
