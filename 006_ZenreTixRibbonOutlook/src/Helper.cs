@@ -88,7 +88,7 @@ namespace ZenreTix.Ribbon.Outlook
 
             if (shFileInfo.hIcon != System.IntPtr.Zero)
             {
-                Icon icon = (Icon)System.Drawing.Icon.FromHandle(shFileInfo.hIcon).Clone();
+                using Icon icon = (Icon)System.Drawing.Icon.FromHandle(shFileInfo.hIcon).Clone();
                 DestroyIcon(shFileInfo.hIcon);
                 imageSource = Imaging.CreateBitmapSourceFromHIcon(icon.Handle, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             }
