@@ -107,6 +107,7 @@ namespace ZenreTix.Ribbon.Outlook
                         bool lookupSender = state.EnableSearchForSender;
 
                         SetButtonState(_archiveAsDoc, archiveMail);
+                        SetButtonState(_archiveAsDocPopup, archiveMail);
                         SetButtonState(_archiveAsTaskPopup, archiveMail);
                         SetButtonState(_archiveAsRequestPopup, archiveRequest);
                         SetButtonState(_archiveAttachmentsPopup, archiveAttachments);
