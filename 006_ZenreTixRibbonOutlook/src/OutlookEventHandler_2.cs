@@ -182,10 +182,6 @@ namespace ZenreTix.Ribbon.Outlook
         private void Explorer_MeetingItem_Selected(MeetingItem meetingItem)
         {
             AppointmentItem appointmentItem = meetingItem.GetAssociatedAppointment(false);
-            if (appointmentItem == null)
-            {
-                appointmentItem = meetingItem.GetAssociatedAppointment(true);
-            }
 
             this.Explorer_AppointmentItem_Selected(appointmentItem);
         }
@@ -696,8 +692,11 @@ namespace ZenreTix.Ribbon.Outlook
             Log.Trace("OUTLOOK EVENTS: Unregister meetingItem");
 
             AppointmentItem appointmentItem = meetingItem.GetAssociatedAppointment(false);
-            this.UnRegisterAppointmentItemEvents(appointmentItem);
-            ComSafeHelper.Release(appointmentItem);
+            if (appointmentItem != null)
+            {
+                this.UnRegisterAppointmentItemEvents(appointmentItem);
+                ComSafeHelper.Release(appointmentItem);
+            }
         }
 
         protected void UnRegisterAppointmentItemEvents(AppointmentItem appointmentItem)
@@ -808,6 +807,22 @@ namespace ZenreTix.Ribbon.Outlook
 
                             _mailItemEvents.Clear();
                             _mailItemEvents = null;
+
+                            this.RemoveCurrentAppointmentEvents();
+
+                            foreach (var bag in _appointmentItemEvents)
+                            {
+                                var propertyChangeEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ItemEvents_10_Event), "PropertyChange");
+                                FailSafe(bag.Key, k => propertyChangeEvent.RemoveEventHandler(k, bag.Value.PropertyChange));
+
+                                var beforeDeleteEvent = new System.Runtime.InteropServices.ComAwareEventInfo(typeof(ItemEvents_10_Event), "BeforeDelete");
+                                FailSafe(bag.Key, k => beforeDeleteEvent.RemoveEventHandler(k, bag.Value.BeforeDelete));
+
+                                bag.Value.Dispose();
+                                ComSafeHelper.Release(bag.Key);
+                            }
+
+                            _appointmentItemEvents.Clear();
 
                             ComSafeHelper.Release(_outlookEvents);
                             _outlookEvents = null;
