@@ -159,7 +159,7 @@ namespace ZenreTix.Ribbon.Outlook {
     static public string RemoveLineBreaks(string text) {
       text = text ?? "";
       text = Regex.Replace(text, @"(\r\n)+\s", " ");
-      text = text.Replace("\r", " ");
+      text = text.Replace("\r\n", " ").Replace("\r", " ").Replace("\n", " ");
       return text;
     }
   }
