@@ -68,7 +68,7 @@ namespace ZenreTix.Mail
                 string nameAndAddress = _name;
                 if (!string.IsNullOrEmpty(_address) && !string.IsNullOrEmpty(_name))
                     nameAndAddress += " <" + _address + ">";
-                else
+                else if (string.IsNullOrEmpty(_name))
                     nameAndAddress = _address;
                 return nameAndAddress;
             }
