@@ -60,7 +60,7 @@ namespace ZenreTix.Mail
                     text += " ";
 
                 text += _middleName;
-                if (!string.IsNullOrEmpty(text))
+                if (!string.IsNullOrEmpty(_middleName))
                     text += " ";
 
                 text += _lastName;
