@@ -164,9 +164,9 @@ namespace ZenreTix.Mail
 
             var cultureIds = new Dictionary<string, string>
             {
-                {"us", "en-US"}, {"no", "nb-NO"}, {"sv", "sv-SE"}, {"sw", "sv-SE"},
+                {"us", "en-US"}, {"en", "en-US"}, {"no", "nb-NO"}, {"sv", "sv-SE"}, {"sw", "sv-SE"},
                 {"da", "da-DK"}, {"de", "de-DE"}, {"ge", "de-DE"}, {"fr", "fr-FR"}, {"ja", "ja-JP"}, {"jp", "ja-JP"},
-                {"nl", "nl-NL"}, {"es", "es-ES"}, {"fi", "fi-FI"}, {"it", "it-IT"}, {"pl", "pl-PL"}, {"cs", "cs-CS"}
+                {"nl", "nl-NL"}, {"es", "es-ES"}, {"fi", "fi-FI"}, {"it", "it-IT"}, {"pl", "pl-PL"}, {"cs", "cs-CZ"}, {"cs-cs", "cs-CZ"}
             };
 
             if (!IsKnownCultureId(language, cultureIds))
