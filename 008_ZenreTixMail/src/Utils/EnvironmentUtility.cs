@@ -78,10 +78,10 @@ namespace ZenreTix.Mail.Utils
             // "Report (3).pdf", until a free name is found. The name is only checked here, never
             // created.
             var baseFilePathname = targetFilePathname;
-            var baseTargetFilename = Path.GetFileNameWithoutExtension(targetFileName);
+            var baseTargetFilename = baseName;
             while (File.Exists(baseFilePathname))
             {
-                var targetFilename = Path.ChangeExtension(string.Format("{0} ({1})", baseTargetFilename, appendNumber), fileExtension);
+                var targetFilename = string.Format("{0} ({1}){2}", baseTargetFilename, appendNumber, fileExtension);
                 baseFilePathname = Path.Combine(targetPath, targetFilename);
                 appendNumber++;
             }
