@@ -29,12 +29,16 @@ namespace ZenreTix.Mail.Utils
             }
         }
 
+        private static readonly Random rand = new Random();
+
         public static string GetTempFilename()
         {
-            Random rand = new Random();
-            // Gives three random numbers joined by dashes, such as "412-7-903". Nothing checks
-            // that the name is unused.
-            return Convert.ToInt32(rand.Next(0, 666)) + "-" + Convert.ToInt32(rand.Next(0, 123)) + "-" + Convert.ToInt32(rand.Next(0, 999));
+            lock (rand)
+            {
+                // Gives three random numbers joined by dashes, such as "412-7-903". Nothing checks
+                // that the name is unused.
+                return Convert.ToInt32(rand.Next(0, 666)) + "-" + Convert.ToInt32(rand.Next(0, 123)) + "-" + Convert.ToInt32(rand.Next(0, 999));
+            }
         }
 
         public static string GetTempFilenameFor(string fileName)
