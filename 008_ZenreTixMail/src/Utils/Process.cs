@@ -14,7 +14,10 @@ namespace ZenreTix.Mail.Utils
         /// <returns></returns>
         public static bool FindProcess(string name)
         {
-            return GetProcessObject(name, false) != null;
+            using (var process = GetProcessObject(name, false))
+            {
+                return process != null;
+            }
         }
 
         /// <summary>
@@ -58,6 +61,10 @@ namespace ZenreTix.Mail.Utils
                 }
 
                 currentProcess.Dispose();
+                if (processes != null)
+                    foreach (System.Diagnostics.Process other in processes)
+                        if (other != processResult)
+                            other.Dispose();
                 return processResult;
 
             }
