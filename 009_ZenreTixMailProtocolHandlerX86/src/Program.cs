@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Text;
 using ZenreTix.MailLink.Client.LocalSettings;
 using ZenreTix.MailLink.Outlook;
 using ZenreTix.Mail.Utils;
@@ -41,7 +43,7 @@ namespace ZenreTix.Mail.ProtocolHandlerX86
 
         private static void Run64Bit(string[] args)
         {
-            string parameters = string.Join(" ", args);
+            string parameters = string.Join(" ", Array.ConvertAll(args, QuoteArgument));
 
             string exeName = Process.GetCurrentProcess().MainModule.FileName;
             // Visual studio debugger may run the main process using vshost.exe, 
@@ -52,9 +54,33 @@ namespace ZenreTix.Mail.ProtocolHandlerX86
             }
             else
             {
-                exeName = exeName.Replace(".exe", "x64.exe");
+                exeName = Path.Combine(Path.GetDirectoryName(exeName), Path.GetFileNameWithoutExtension(exeName) + "x64.exe");
             }
             Process.Start(exeName, parameters);
+        }
+
+        private static string QuoteArgument(string arg)
+        {
+            if (arg.Length > 0 && arg.IndexOfAny(new[] { ' ', '\t', '"' }) < 0)
+            {
+                return arg;
+            }
+            var sb = new StringBuilder("\"");
+            int backslashes = 0;
+            foreach (char c in arg)
+            {
+                if (c == '\\')
+                {
+                    backslashes++;
+                    continue;
+                }
+                sb.Append('\\', c == '"' ? backslashes * 2 + 1 : backslashes);
+                backslashes = 0;
+                sb.Append(c);
+            }
+            sb.Append('\\', backslashes * 2);
+            sb.Append('"');
+            return sb.ToString();
         }
     }
 }
