@@ -429,7 +429,7 @@ namespace SydaLor
             else if (!string.IsNullOrWhiteSpace(mail.PlainBody))
                 s = mail.PlainBody.Replace("\n", "<br>\n");
             byte[] bytes = RtfHelper.HtmlToRtf(s);
-            outlookMeeting.Body = Encoding.UTF8.GetString(bytes);
+            outlookMeeting.RTFBody = bytes;
         }
 
         private MeetingItem GetOutlookMeetingFromFile(Microsoft.Office.Interop.Outlook.Application application, string icsFile)

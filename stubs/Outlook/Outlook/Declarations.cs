@@ -332,6 +332,7 @@ namespace Microsoft.Office.Interop.Outlook
         string MessageClass { get; set; }
         string Subject { get; set; }
         string Body { get; set; }
+        object RTFBody { get; set; }
         string SenderName { get; }
         string SenderEmailAddress { get; }
         Recipients Recipients { get; }

@@ -400,6 +400,9 @@ namespace Microsoft.Office.Interop.Outlook
 
         internal AppointmentItemClass Appointment { get { return _appointment; } }
 
+        private byte[] _rtfBody;
+        public object RTFBody { get { return _rtfBody; } set { Change(ref _rtfBody, value as byte[], "RTFBody"); } }
+
         /// <summary>Sends the request to its recipients and moves it to Sent Items.</summary>
         public void Send()
         {
