@@ -66,6 +66,7 @@ namespace SydaLor
         progressWindow.Description2 = "Verifying url";
         if (!VerifySourceUrl(helper, url))
         {
+          progressWindow.Close();
           WarnUnknownSite(helper, url);
           return;
         }
@@ -76,6 +77,7 @@ namespace SydaLor
         if (string.IsNullOrEmpty(url))
         {
           Log.TraceError("No configured url, aborting...");
+          progressWindow.Close();
           return;
         }
       }
@@ -114,6 +116,7 @@ namespace SydaLor
       if (!helper.Authenticate())
       {
         progressWindow.Description2 = "Failed";
+        progressWindow.Close();
         throw new Exception("Unable to authenticate with ZenreTix:" + url);
       }
       progressWindow.Description2 = "Success";
@@ -292,6 +295,7 @@ namespace SydaLor
           errorMessage += "ID: " + taskId + "\n";
           errorMessage += "URL: " + mailTaskUrl;
           errorMessage += "\n";
+          progressWindow.Close();
           throw new Exception(errorMessage);
         }
       }
@@ -302,6 +306,7 @@ namespace SydaLor
 
       if (_mailClient.ToLower() != Outlook)
       {
+        progressWindow.Close();
         throw new NotSupportedException("MailClient '" + _mailClient + "' is not a supported ZenreTix email client.");
       }
 
@@ -353,7 +358,7 @@ namespace SydaLor
       {
         task.SendNewMail(m);
 
-        progressWindow.UpdateProgress(counter++, msgsToSend.Count);
+        progressWindow.UpdateProgress(++counter, msgsToSend.Count);
       }
 
       if (ImportBatchTaskId > 0)
@@ -878,7 +883,7 @@ namespace SydaLor
     private void QueueDocumentUploadInNewProcess(int uploadDocumentId, string uploadFilename)
     {
       //Replace the query string
-      var executingExe = Assembly.GetEntryAssembly().CodeBase;
+      var executingExe = Assembly.GetEntryAssembly().Location;
       var url = GetUploadUrlFor(uploadDocumentId, uploadFilename);
 
       var info = new ProcessStartInfo();
