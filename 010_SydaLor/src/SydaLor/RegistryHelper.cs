@@ -37,11 +37,11 @@ namespace SydaLor
         {
             try
             {
-                Registry.ClassesRoot.DeleteSubKeyTree("SOMail");
+                Registry.ClassesRoot.DeleteSubKeyTree("SOMail", false);
             }
             catch(Exception ex)
             {
-                _ = ex.Message;
+                MessageBox.Show("Could not unregister the SOMail protocol handler: " + ex.Message, "SOMail", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
