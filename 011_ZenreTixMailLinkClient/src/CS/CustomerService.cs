@@ -262,6 +262,7 @@ namespace ZenreTix.MailLink.Client.CS
                 {
                     foreach (var ticketClient in GetTicketServices())
                     {
+                        _ticketClient?.Abort();
                         _ticketClient = ticketClient;
                         status = TicketInnerExecute(execute, response, out retCode);
                         if (status != AuthenticationResult.AuthFailIIS)
@@ -326,6 +327,8 @@ namespace ZenreTix.MailLink.Client.CS
                     throw new SoCSServicesException("Failed running method", retCode);
                 else if (status == AuthenticationResult.Error)
                     throw new SoCSServicesException("Exception occurred", "");
+                else if (status == AuthenticationResult.AuthFailCS || status == AuthenticationResult.AuthFailIIS)
+                    throw new SoCSServicesException("Authentication failed", retCode);
             }
             return response;
         }
@@ -395,6 +398,7 @@ namespace ZenreTix.MailLink.Client.CS
                 {
                     foreach (var customerClient in GetCustomerServices())
                     {
+                        _customerClient?.Abort();
                         _customerClient = customerClient;
                         status = CustomerInnerExecute(execute, response, out retCode);
                         if (status != AuthenticationResult.AuthFailIIS)
@@ -456,6 +460,8 @@ namespace ZenreTix.MailLink.Client.CS
                     throw new SoCSServicesException("Failed running method", retCode);
                 else if (status == AuthenticationResult.Error)
                     throw new SoCSServicesException("Failed running method", "");
+                else if (status == AuthenticationResult.AuthFailCS || status == AuthenticationResult.AuthFailIIS)
+                    throw new SoCSServicesException("Authentication failed", retCode);
             }
             return response;
         }
@@ -534,7 +540,12 @@ namespace ZenreTix.MailLink.Client.CS
                 // Credentials
                 var domain = GetDomanPart(_siteInfo.IISUsername);
                 var usernm = GetUserNamePart(_siteInfo.IISUsername);
-                if (cred == HttpClientCredentialType.Windows || cred == HttpClientCredentialType.Ntlm)
+                if (cred == HttpClientCredentialType.Basic)
+                {
+                    serv.ClientCredentials.UserName.UserName = _siteInfo.IISUsername;
+                    serv.ClientCredentials.UserName.Password = _siteInfo.IISPassword;
+                }
+                else if (cred == HttpClientCredentialType.Windows || cred == HttpClientCredentialType.Ntlm)
                 {
                     serv.ClientCredentials.Windows.ClientCredential.Domain = domain;
                     serv.ClientCredentials.Windows.ClientCredential.UserName = usernm;
@@ -596,7 +607,12 @@ namespace ZenreTix.MailLink.Client.CS
                 // Credentials
                 var domain = GetDomanPart(_siteInfo.IISUsername);
                 var usernm = GetUserNamePart(_siteInfo.IISUsername);
-                if (cred == HttpClientCredentialType.Windows || cred == HttpClientCredentialType.Ntlm)
+                if (cred == HttpClientCredentialType.Basic)
+                {
+                    serv.ClientCredentials.UserName.UserName = _siteInfo.IISUsername;
+                    serv.ClientCredentials.UserName.Password = _siteInfo.IISPassword;
+                }
+                else if (cred == HttpClientCredentialType.Windows || cred == HttpClientCredentialType.Ntlm)
                 {
                     serv.ClientCredentials.Windows.ClientCredential.Domain = domain;
                     serv.ClientCredentials.Windows.ClientCredential.UserName = usernm;
