@@ -107,6 +107,7 @@ namespace ZenreTix.MailLink.Client
 			}
 			set
 			{
+				_factory.Abort();
 				InitializeFactory();
 				var username=value != null ? GetUserNamePart(value.Username) : string.Empty;
 				var password=value != null ? value.Password : string.Empty;
@@ -129,8 +130,8 @@ namespace ZenreTix.MailLink.Client
 						_factory.Credentials.Windows.ClientCredential.Domain = domain;
 						break;
 					case HttpClientCredentialType.Basic:
-						_factory.Credentials.UserName.UserName = value.Username;
-						_factory.Credentials.UserName.Password = value.Password;
+						_factory.Credentials.UserName.UserName = value != null ? value.Username : string.Empty;
+						_factory.Credentials.UserName.Password = password;
 						break;
 				}
 			}
