@@ -62,6 +62,7 @@ namespace ZenreTix.MailLink.Client.Detectors
         public ServiceConfiguration DetectConfiguration(DetectorParameters parameters, bool throwException)
         {
             _stop = false;
+            _lastException = null;
 
             if (parameters != null && !string.IsNullOrEmpty(parameters.ServiceUrl))
             {
