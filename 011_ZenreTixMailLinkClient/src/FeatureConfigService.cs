@@ -406,6 +406,7 @@ namespace ZenreTix.MailLink.Client
             using (Logblock.Invoke())
             {
                 Service.SetClientFeatures(features);
+                _serviceFeaturesConfigured = true;
             }
         }
 
