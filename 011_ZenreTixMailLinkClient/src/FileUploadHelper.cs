@@ -128,7 +128,7 @@ namespace ZenreTix.MailLink.Client
                     DocInfo.DocumentId = result.DocumentId;
                     State = ProgressState.Finished;
                     st.Stop();
-                    Trace.WriteLine(string.Format("Number of ms used: {0}, Average speed {1} kb/s FileLength {2}", st.ElapsedMilliseconds, fileLength / (st.ElapsedMilliseconds), fileLength));
+                    Trace.WriteLine(string.Format("Number of ms used: {0}, Average speed {1} kb/s FileLength {2}", st.ElapsedMilliseconds, fileLength / Math.Max(1L, st.ElapsedMilliseconds), fileLength));
                 }
             }
             catch (Exception)
