@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Win32;
@@ -207,7 +208,8 @@ namespace ZenreTix.MailLink.Client.LocalSettings
                         }
                         else if (type == typeof(double))
                         {
-                            value = double.Parse(value.ToString());
+                            double d;
+                            value = double.TryParse(value.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : double.Parse(value.ToString());
                         }
                         else if (type == typeof(DateTime))
                         {
