@@ -71,6 +71,8 @@ namespace ZenreTix.MailLink.Client
             }
 
             _inLogin  = true;
+            try
+            {
 
             string username = site.SoUsername;
             string password = string.Empty;
@@ -162,6 +164,11 @@ namespace ZenreTix.MailLink.Client
             _inLogin = false;
             // Login failed...
             throw new MLAuthenticationFailedException();
+            }
+            finally
+            {
+                _inLogin = false;
+            }
         }
 
         public static bool InLogin
