@@ -153,6 +153,7 @@ namespace ZenreTix.MailLink.Client
                 (server, request) => (server as IMailLinkWcfService).AuthenticateImplicit()
             );
             ticketId = result.Ticket;
+            this._siteInfo.Ticket = result.Ticket;
             bool success =  result.ResponseCode == MailLinkResponseCode.OK;
             if (success)
                 Hello();
