@@ -31,7 +31,7 @@ namespace ZenreTix.MailLink.Outlook
                 {
                     Guid ProgIdGUID;
                     ProgIdGUID = new Guid();
-                    CLSIDFromProgID(ProgID, out ProgIdGUID);
+                    Marshal.ThrowExceptionForHR(CLSIDFromProgID(ProgID, out ProgIdGUID));
                     // Format "B" gives braces and hyphens, e.g.
                     // {0006F03A-0000-0000-C000-000000000046}, and ToUpper makes the hex digits
                     // upper case.
@@ -41,8 +41,8 @@ namespace ZenreTix.MailLink.Outlook
                 {
                     Log.TraceError("Error occured in ProgIdToCLSID: " + exc.Message);
                 }
-                // Null only when an exception was thrown; the HRESULT from the native call is not
-                // inspected.
+                // Null only when an exception was thrown; a failing HRESULT from the native call is
+                // raised as an exception.
                 return CS_Id;
             }
         }
