@@ -40,6 +40,8 @@ namespace ZenreTix.MailLink.Outlook.Export
                     //Transfer converted RFC822 to new MailItem
                     rdo.Sent = true;
             rdo.Save();
+            try
+            {
             rdo.Import(somail, rdoSaveAsType.olRFC822_Outlook);
 
             //Save new MailItem as MSG and perform some file clean-up
@@ -47,8 +49,12 @@ namespace ZenreTix.MailLink.Outlook.Export
             nmi.SaveAs(msg, OlSaveAsType.olMSGUnicode);
             Log.Trace("Created MSG message copy file: " + msg);
 
+            }
+            finally
+            {
             try { File.Delete(somail); } catch { }
                     SoMailItemProvider.GetFor(nmi, false).Delete();            
+            }
             nmi = null;
             return msg;
         }
@@ -75,6 +81,8 @@ namespace ZenreTix.MailLink.Outlook.Export
             //Transfer converted RFC822 to new MailItem
             rdo.Sent = true;
             rdo.Save();
+            try
+            {
             rdo.Import(somail, rdoSaveAsType.olRFC822_Outlook);
 
             //Save new MailItem as MSG and perform some file clean-up
@@ -82,8 +90,12 @@ namespace ZenreTix.MailLink.Outlook.Export
             nmi.SaveAs(msg, OlSaveAsType.olMSGUnicode);
             Log.Trace("Created MSG message copy file: " + msg);
 
+            }
+            finally
+            {
             try { File.Delete(somail); } catch { }
             SoMailItemProvider.GetFor(nmi, false).Delete();
+            }
             nmi = null;
             return msg;
         }
