@@ -37,6 +37,7 @@ namespace ZenreTix.MailLink.Outlook.Export
             item2.SaveAs(msgFile, OlSaveAsType.olMSGUnicode);
 
             SoMailItemProvider.GetFor(item2, false).Delete();
+            try { File.Delete(tempMailFilename); } catch { }
 
             return msgFile;
         }
@@ -62,6 +63,7 @@ namespace ZenreTix.MailLink.Outlook.Export
 
             item2.SaveAs(msgFile, OlSaveAsType.olMSGUnicode);
             SoMailItemProvider.GetFor(item2, false).Delete();
+            try { File.Delete(tempMailFilename); } catch { }
 
             return msgFile;
         }
@@ -87,6 +89,7 @@ namespace ZenreTix.MailLink.Outlook.Export
             item2.SaveAs(msgFile, OlSaveAsType.olMSGUnicode);
 
             SoMailItemProvider.GetFor(item2, false).Delete();
+            try { File.Delete(tempMailFilename); } catch { }
 
             return msgFile;
         }
