@@ -146,20 +146,21 @@ namespace ZenreTix.MailLink.Outlook
 
                 // The executable found in the registry is started with the /recycle switch; a null
                 // path means nothing is started.
-                var process = System.Diagnostics.Process.Start(outlookPath, "/recycle");
-
-                var t = DateTime.Now;
-                // Polls every 100 ms until the process exits or gets a main window, giving up
-                // after about 3.5 seconds; e.g. a window appearing at 1.2 s ends the loop after
-                // about 12 polls. Refresh is needed because Process caches MainWindowHandle.
-                while (!process.HasExited && process.MainWindowHandle == IntPtr.Zero)
+                using (var process = System.Diagnostics.Process.Start(outlookPath, "/recycle"))
                 {
-                    System.Threading.Thread.Sleep(100);
-                    process.Refresh();
-                    if (DateTime.Now.AddMilliseconds(-3500) > t)
+                    var t = DateTime.Now;
+                    // Polls every 100 ms until the process exits or gets a main window, giving up
+                    // after about 3.5 seconds; e.g. a window appearing at 1.2 s ends the loop after
+                    // about 12 polls. Refresh is needed because Process caches MainWindowHandle.
+                    while (!process.HasExited && process.MainWindowHandle == IntPtr.Zero)
                     {
-                        Log.Trace("** Stop waiting for Outlook application to finish loading");
-                        break;
+                        System.Threading.Thread.Sleep(100);
+                        process.Refresh();
+                        if (DateTime.Now.AddMilliseconds(-3500) > t)
+                        {
+                            Log.Trace("** Stop waiting for Outlook application to finish loading");
+                            break;
+                        }
                     }
                 }
             }
@@ -203,13 +204,14 @@ namespace ZenreTix.MailLink.Outlook
                         return path;
 
                     // if null then try the 64bit registry
-                    var _64bitView = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.ClassesRoot, Microsoft.Win32.RegistryView.Registry64);
-                    var subkey = _64bitView.OpenSubKey("CLSID\\" + outlookCLSID + "\\LocalServer32\\");
-
-                    if (subkey != null)
+                    using (var _64bitView = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.ClassesRoot, Microsoft.Win32.RegistryView.Registry64))
+                    using (var subkey = _64bitView.OpenSubKey("CLSID\\" + outlookCLSID + "\\LocalServer32\\"))
                     {
-                        path = subkey.GetValue("").ToString();
-                        subkey.Close();
+                        if (subkey != null)
+                        {
+                            path = subkey.GetValue("").ToString();
+                            subkey.Close();
+                        }
                     }
                 }
                 catch (Exception exc)
