@@ -42,6 +42,8 @@ namespace ZenreTix.MailLink.Outlook.Persistance
             using (var logger = Logblock.Invoke("SetFor_IMAP"))
             {
                 var emails = EmailListStorage.GetEmails();
+                if (emails == null)
+                    return;
                 var email = EmailListStorage.GetIdentifierFor(mailItem);
                 if (autoarchive)
                 {
@@ -69,7 +71,7 @@ namespace ZenreTix.MailLink.Outlook.Persistance
 
                 var addresses = EmailListStorage.GetEmails();
                 var email = EmailListStorage.GetIdentifierFor(mailItem);
-                return addresses.Contains(email);
+                return addresses != null && addresses.Contains(email);
             }
         }
 
@@ -90,6 +92,7 @@ namespace ZenreTix.MailLink.Outlook.Persistance
                 catch (System.Exception e)
                 {
                     Log.TraceError("Error loading IMAP email settings.", e);
+                    return null;
                 }
                 return list;
             }
