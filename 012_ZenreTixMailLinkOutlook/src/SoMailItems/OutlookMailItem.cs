@@ -133,7 +133,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                 ArchiveInfo ai = null;
                 try
                 {
-                    if (_mailItem.Saved)
+                    if (!_mailItem.Saved)
                     {
                         try
                         {
@@ -249,7 +249,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
         {
             using (Logblock.Invoke())
             {
-                var email = "";
+                string email = null;
 
                 if (_safeMailItem == null)
                     return email;
@@ -310,10 +310,10 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                     Log.TraceError("Error occured during resolve of the email address: " + ex.Message);
                 }
 
-                if (firstAttempt && email == null)
+                if (firstAttempt && string.IsNullOrEmpty(email))
                     return ResolveEmailWithRedemption(false);
 
-                return email;
+                return string.IsNullOrEmpty(email) ? null : email;
             }
         }
 
@@ -665,7 +665,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                 foreach (var rec in toRecs)
                 {
                     if (string.IsNullOrEmpty(rec))
-                        return;
+                        continue;
 
                     Recipients recipientsCollection = mailItem.Recipients;
                     var recipient = recipientsCollection.Add(rec);
