@@ -149,7 +149,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
 
                 try
                 {
-                    if (_outlookItem.Saved)
+                    if (!_outlookItem.Saved)
                     {
                         try { _outlookItem.Save(); }
                         catch { } // This may throw: http://market.cloud.microsoft/misc/oerrors/documentation/boomerang-approval-and-deny-action-results-in-an-error-for-the-original-recipient-or-the-delegate
@@ -236,7 +236,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
             if (email == null)
                 email = ResolveEmailWithRedemption();
 
-            return email ?? x500Email;
+            return string.IsNullOrEmpty(email) ? (x500Email ?? email) : email;
         }
 
         private string ResolveEmailWithRedemption(bool firstAttempt = true)
@@ -295,7 +295,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                     Log.TraceError("Error occured during resolve of the email address: " + e.Message);
                 }
 
-                if (firstAttempt && email == null)
+                if (firstAttempt && string.IsNullOrEmpty(email))
                     return ResolveEmailWithRedemption(firstAttempt: false);
 
                 return email;
