@@ -111,7 +111,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                     ArchiveInfo result = null;
                     try
                     {
-                        if (_outlookItem.Saved)
+                        if (!_outlookItem.Saved)
                         {
                             try
                             {
@@ -195,7 +195,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
             }
 
             if (toEmail == null) toEmail = ResolveEmailWithRedemption();
-            return toEmail ?? exEmailAddress;
+            return string.IsNullOrEmpty(toEmail) ? (exEmailAddress ?? toEmail) : toEmail;
         }
 
         private static string ResolveExchangeUser(outlook.NameSpace session, string email)
@@ -255,7 +255,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                     Log.TraceError("Error occured during resolve of the email address: " + e.Message);
                 }
 
-                if (firstAttempt && emailAddress == null)
+                if (firstAttempt && string.IsNullOrEmpty(emailAddress))
                 {
                     return ResolveEmailWithRedemption(false);
                 }
