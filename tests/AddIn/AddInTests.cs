@@ -180,6 +180,7 @@ namespace ZenreTix.Tests.AddIn
                 var bar = explorer.CommandBars["ZenreTix CommandBar"];
                 legacy.UpdateToolbarState(RibbonUIState.Disabled);
                 Assert.All(bar.Controls.OfType<CommandBarButton>(), button => Assert.False(button.Enabled));
+                Assert.All(bar.Controls.OfType<CommandBarPopup>().Single().Controls.OfType<CommandBarButton>(), item => Assert.False(item.Enabled));
                 legacy.UpdateToolbarState(RibbonUIState.Enabled);
                 Assert.All(bar.Controls.OfType<CommandBarButton>(), button => Assert.True(button.Enabled));
 

@@ -133,6 +133,14 @@ namespace ZenreTix.Tests.Client
         }
 
         [Fact]
+        public void LoginThatFailsUnexpectedlyIsOver()
+        {
+            var site = new SiteInfo(_servers.Facade.BaseUrl) { UseClient = ClientType.Web, SoUsername = "jdoe", SoPassword = "secret", RememberMe = true };
+            Assert.Throws<InvalidOperationException>(() => LoginHelper.Login(site, (s, u, p) => { throw new InvalidOperationException(); }));
+            Assert.False(LoginHelper.InLogin);
+        }
+
+        [Fact]
         public void HelloGivesTheServerFeatures()
         {
             var client = Client(_servers.Facade);

@@ -99,6 +99,16 @@ namespace ZenreTix.Tests.Controls
         }
 
         [Fact]
+        public void ThisMonthYearAndTheLastMonthsRunToTheirLastSecond()
+        {
+            var firstOfThisMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+
+            Assert.Equal(firstOfThisMonth.AddMonths(1).AddSeconds(-1), DatePeriod.GetFor(DatePeriods.ThisMonth).To);
+            Assert.Equal(new DateTime(DateTime.Today.Year + 1, 1, 1).AddSeconds(-1), DatePeriod.GetFor(DatePeriods.ThisYear).To);
+            Assert.Equal(DateTime.Today.AddDays(1).AddSeconds(-1), DatePeriod.GetFor(DatePeriods.Last3Months).To);
+        }
+
+        [Fact]
         public void WeeksRunFromMondayToSundayNight()
         {
             var week = DatePeriod.GetFor(DatePeriods.ThisWeek);

@@ -147,6 +147,8 @@ namespace ZenreTix.Tests.Core
         [InlineData("jp", "ja-JP")]
         [InlineData("nb-NO", "nb-NO")]
         [InlineData("xx", "fr-FR")]
+        [InlineData("en", "en-US")]
+        [InlineData("cs", "cs-CZ")]
         public void OfficeLanguageNamesMapToSupportedCultures(string language, string culture)
         {
             Assert.Equal(culture, ResourceLanguageHelper.GetSupportedCultureFromLanguageName(language, new CultureInfo("fr-CA")).Name);
@@ -192,6 +194,7 @@ namespace ZenreTix.Tests.Core
             var address = new MailAddress("Jane Doe <jane@x.com>");
             Assert.Equal(new[] { "Jane Doe", "jane@x.com", "Jane Doe <jane@x.com>" }, new[] { address.Name, address.Address, address.NameAndAddress });
             Assert.Equal("bob@x.com", new MailAddress(null, "bob@x.com").NameAndAddress);
+            Assert.Equal("Bob", new MailAddress("Bob", "").NameAndAddress);
 
             var doc = new System.Xml.XmlDocument();
             doc.LoadXml("<to><name>Bob</name><address>bob@x.com</address><personid>7</personid><contactid>x</contactid></to>");
@@ -253,6 +256,8 @@ namespace ZenreTix.Tests.Core
                 File.WriteAllText(Path.Combine(dir, "scan.pdf"), "");
                 File.WriteAllText(Path.Combine(dir, "scan (2).pdf"), "");
                 Assert.Equal(Path.Combine(dir, "scan (3).pdf"), EnvironmentUtility.GetTargetFileName(dir, "scan.pdf", null));
+                File.WriteAllText(Path.Combine(dir, "Offer v1.2.pdf"), "");
+                Assert.Equal(Path.Combine(dir, "Offer v1.2 (2).pdf"), EnvironmentUtility.GetTargetFileName(dir, "scan.pdf", "Offer v1.2"));
                 Assert.Throws<DirectoryNotFoundException>(() => EnvironmentUtility.GetTargetFileName(Path.Combine(dir, "none"), "a.pdf", null));
             }
             finally
