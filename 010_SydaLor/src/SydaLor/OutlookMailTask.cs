@@ -131,11 +131,11 @@ namespace SydaLor
           ZenreTix.Mail.Mail mail,
           OutlookProvider outlook)
         {
-            string shortInternetMessageId = OutlookUtil.GetMailSubject(outlook, mail.Filename);
+            string subject = OutlookUtil.GetMailSubject(outlook, mail.Filename);
             Utils.ExecuteSoMailParser(mail.Filename);
-            if (shortInternetMessageId == null)
+            if (subject == null)
                 return (Microsoft.Office.Interop.Outlook._MailItem)null;
-            MailItem mailItemFromInspector = OutlookUtil.GetMailItemFromInspector(outlook.Application, shortInternetMessageId, true);
+            MailItem mailItemFromInspector = OutlookUtil.GetMailItemFromInspector(outlook.Application, subject, true);
             if (mailItemFromInspector == null)
                 return (Microsoft.Office.Interop.Outlook._MailItem)null;
             if (LocalPreferences.Instance.ExperimentalFixEmailAutomatically)
@@ -182,7 +182,7 @@ namespace SydaLor
           RDOAddressEntries rdoAddressEntries,
           IRDOSession rdoSession)
         {
-            string[] strArray = new string[24]
+            string[] columnDefs = new string[24]
             {
         "person.firstname",
         "person.middlename",
@@ -209,44 +209,44 @@ namespace SydaLor
         "contact.business",
         "person.mrmrs"
             };
-            int num1 = 0;
-            HashSet<string> stringSet = new HashSet<string>();
+            int importedCount = 0;
+            HashSet<string> seenContactIds = new HashSet<string>();
             for (int index = 1; index <= rdoAddressEntries.Count; ++index)
             {
-                int num2 = 0;
+                int column = 0;
                 RDOAddressEntry rdoAddressEntry = rdoAddressEntries.Item((object)index);
                 RDOContactItem contact = rdoAddressEntry.GetContact();
-                string str = string.Empty;
+                string contactEntryId = string.Empty;
                 if (contact != null)
-                    str = contact.EntryID;
-                if (!stringSet.Contains(str) && rdoAddressEntry.DisplayType == 0)
+                    contactEntryId = contact.EntryID;
+                if (!seenContactIds.Contains(contactEntryId) && rdoAddressEntry.DisplayType == 0)
                 {
-                    if (!string.IsNullOrEmpty(str))
-                        stringSet.Add(str);
+                    if (!string.IsNullOrEmpty(contactEntryId))
+                        seenContactIds.Add(contactEntryId);
                     ImportLine importLine = new ImportLine();
                     importLine.Selected = true;
-                    importLine.Values = new string[strArray.Length];
+                    importLine.Values = new string[columnDefs.Length];
                     string firstName = rdoAddressEntry.FirstName;
                     if (firstName != null)
-                        importLine.Values[num2] = firstName;
-                    ++num2;
+                        importLine.Values[column] = firstName;
+                    ++column;
                     string lastName;
                     string middleName;
                     if (contact != null)
                     {
                         middleName = contact.MiddleName;
                         if (middleName != null)
-                            importLine.Values[num2] = middleName;
+                            importLine.Values[column] = middleName;
                     }
-                    ++num2;
+                    ++column;
                     lastName = rdoAddressEntry.LastName;
                     if (lastName != null)
-                        importLine.Values[num2] = lastName;
-                    ++num2;
+                        importLine.Values[column] = lastName;
+                    ++column;
                     string companyName = rdoAddressEntry.CompanyName;
                     if (companyName != null)
-                        importLine.Values[num2] = companyName;
-                    ++num2;
+                        importLine.Values[column] = companyName;
+                    ++column;
                     if (contact != null)
                     {
                         string address1;
@@ -255,137 +255,137 @@ namespace SydaLor
                         else
                             address1 = contact.Email1Address;
                         if (address1 != null)
-                            importLine.Values[num2] = address1;
-                        ++num2;
+                            importLine.Values[column] = address1;
+                        ++column;
                         string address2;
                         if (contact.Email2AddressType != null && contact.Email2AddressType != "SMTP")
                             address2 = rdoSession.GetAddressEntryFromID(contact.Email2EntryID).SMTPAddress;
                         else
                             address2 = contact.Email2Address;
                         if (address2 != null)
-                            importLine.Values[num2] = address2;
-                        ++num2;
+                            importLine.Values[column] = address2;
+                        ++column;
                         string address3;
                         if (contact.Email3AddressType != null && contact.Email3AddressType != "SMTP")
                             address3 = rdoSession.GetAddressEntryFromID(contact.Email3EntryID).SMTPAddress;
                         else
                             address3 = contact.Email3Address;
                         if (address3 != null)
-                            importLine.Values[num2] = address3;
-                        ++num2;
+                            importLine.Values[column] = address3;
+                        ++column;
                     }
                     else
                     {
                         string smtpAddress = rdoAddressEntry.SMTPAddress;
                         if (smtpAddress != null)
-                            importLine.Values[num2] = smtpAddress;
-                        num2 += 3;
+                            importLine.Values[column] = smtpAddress;
+                        column += 3;
                     }
                     if (contact != null)
                     {
                         DateTime birthday = contact.Birthday;
                         if (birthday.Year < 4501)
-                            importLine.Values[num2] = birthday.ToString("yyyy-MM-dd");
+                            importLine.Values[column] = birthday.ToString("yyyy-MM-dd");
                     }
-                    ++num2;
+                    ++column;
                     string jobTitle = rdoAddressEntry.JobTitle;
                     if (jobTitle != null)
-                        importLine.Values[num2] = jobTitle;
-                    ++num2;
+                        importLine.Values[column] = jobTitle;
+                    ++column;
                     string telephoneNumber1;
                     telephoneNumber1 = rdoAddressEntry.MobileTelephoneNumber;
                     if (telephoneNumber1 != null)
-                        importLine.Values[num2] = telephoneNumber1;
-                    ++num2;
+                        importLine.Values[column] = telephoneNumber1;
+                    ++column;
                     string telephoneNumber2;
                     telephoneNumber2 = rdoAddressEntry.BusinessTelephoneNumber;
                     if (telephoneNumber2 != null)
-                        importLine.Values[num2] = telephoneNumber2;
-                    ++num2;
+                        importLine.Values[column] = telephoneNumber2;
+                    ++column;
                     string streetAddress;
                     streetAddress = rdoAddressEntry.StreetAddress;
                     if (streetAddress != null)
-                        importLine.Values[num2] = streetAddress;
-                    ++num2;
+                        importLine.Values[column] = streetAddress;
+                    ++column;
                     string city;
                     city = rdoAddressEntry.City;
                     if (city != null)
-                        importLine.Values[num2] = city;
-                    ++num2;
+                        importLine.Values[column] = city;
+                    ++column;
                     string stateOrProvince;
                     stateOrProvince = rdoAddressEntry.StateOrProvince;
                     if (stateOrProvince != null)
-                        importLine.Values[num2] = stateOrProvince;
-                    ++num2;
+                        importLine.Values[column] = stateOrProvince;
+                    ++column;
                     string postalCode;
                     postalCode = rdoAddressEntry.PostalCode;
                     if (postalCode != null)
-                        importLine.Values[num2] = postalCode;
-                    ++num2;
+                        importLine.Values[column] = postalCode;
+                    ++column;
                     if (contact != null)
                     {
                         string addressCountry = contact.BusinessAddressCountry;
                         if (addressCountry != null)
-                            importLine.Values[num2] = addressCountry;
+                            importLine.Values[column] = addressCountry;
                     }
-                    ++num2;
+                    ++column;
                     string department;
                     department = rdoAddressEntry.Department;
                     if (department != null)
-                        importLine.Values[num2] = department;
-                    ++num2;
+                        importLine.Values[column] = department;
+                    ++column;
                     string comments;
                     comments = rdoAddressEntry.Comments;
                     if (comments != null)
-                        importLine.Values[num2] = comments;
-                    ++num2;
+                        importLine.Values[column] = comments;
+                    ++column;
                     if (contact != null)
                     {
                         string faxNumber = contact.BusinessFaxNumber;
                         if (faxNumber != null)
-                            importLine.Values[num2] = faxNumber;
+                            importLine.Values[column] = faxNumber;
                     }
-                    ++num2;
+                    ++column;
                     if (contact != null)
                     {
                         string webPage = contact.WebPage;
                         if (webPage != null)
-                            importLine.Values[num2] = webPage;
+                            importLine.Values[column] = webPage;
                     }
-                    ++num2;
+                    ++column;
                     if (contact != null)
                     {
                         string categories = contact.Categories;
                         if (categories != null)
-                            importLine.Values[num2] = categories;
+                            importLine.Values[column] = categories;
                     }
-                    ++num2;
+                    ++column;
                     if (contact != null)
                     {
                         string imAddress = contact.IMAddress;
                         if (imAddress != null)
-                            importLine.Values[num2] = imAddress;
+                            importLine.Values[column] = imAddress;
                     }
-                    ++num2;
+                    ++column;
                     if (contact != null)
                     {
                         string profession = contact.Profession;
                         if (profession != null)
-                            importLine.Values[num2] = profession;
+                            importLine.Values[column] = profession;
                     }
-                    ++num2;
+                    ++column;
                     if (contact != null)
                     {
                         string title = contact.Title;
                         if (title != null)
-                            importLine.Values[num2] = title;
+                            importLine.Values[column] = title;
                     }
-                    ++num2;
+                    ++column;
                     rows.Add(importLine);
-                    ++num1;
+                    ++importedCount;
                 }
             }
-            return strArray;
+            return columnDefs;
         }
 
         private ISoMailItem GetSoMailItem(ZenreTix.Mail.Mail mail)
@@ -423,12 +423,12 @@ namespace SydaLor
 
         private static void SetMeetingMailBody(ZenreTix.Mail.Mail mail, MeetingItem outlookMeeting)
         {
-            string s = "";
+            string html = "";
             if (!string.IsNullOrWhiteSpace(mail.HTMLBody))
-                s = mail.HTMLBody;
+                html = mail.HTMLBody;
             else if (!string.IsNullOrWhiteSpace(mail.PlainBody))
-                s = mail.PlainBody.Replace("\n", "<br>\n");
-            byte[] bytes = RtfHelper.HtmlToRtf(s);
+                html = mail.PlainBody.Replace("\n", "<br>\n");
+            byte[] bytes = RtfHelper.HtmlToRtf(html);
             outlookMeeting.RTFBody = bytes;
         }
 
@@ -480,12 +480,12 @@ namespace SydaLor
 
         private static string GetRecipientListFor(List<ZenreTix.Mail.MailAddress> recipients)
         {
-            string str = string.Empty;
+            string recipientList = string.Empty;
             foreach (ZenreTix.Mail.MailAddress recipient in recipients)
-                str = str + "; " + recipient.NameAndAddress;
-            if (!string.IsNullOrEmpty(str))
-                str = str.TrimStart(';', ' ');
-            return str;
+                recipientList = recipientList + "; " + recipient.NameAndAddress;
+            if (!string.IsNullOrEmpty(recipientList))
+                recipientList = recipientList.TrimStart(';', ' ');
+            return recipientList;
         }
 
         private string GetHtmlFormattedText(string plainText)
