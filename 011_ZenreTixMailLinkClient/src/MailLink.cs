@@ -2465,7 +2465,7 @@ namespace ZenreTix.MailLink.Client
                 _factory.MailClientName = this.MailClient;
                 _factory.MailClientVersion = this.MailClientVersion;
 
-                var linkService = (IMailLinkService)factory.GetMailLinkService();
+                var linkService = factory.GetMailLinkService();
 
                 linkService.Hello();
                 vm.Password = factory.Site.SoPassword;

@@ -423,7 +423,7 @@ namespace ZenreTix.MailLink.Client
         {
             using (Logblock.Invoke("SetClientFeatures"))
             {
-                ProgressExecute(() => ((IMailLinkService2)Service).SetClientFeatures(features));
+                ProgressExecute(() => Service.SetClientFeatures(features));
             }
         }
 
@@ -431,7 +431,7 @@ namespace ZenreTix.MailLink.Client
         {
             using (Logblock.Invoke("GetServerFeatures"))
             {
-                return this.ProgressExecute(() => ((IMailLinkService2)Service).GetServerFeatures());
+                return this.ProgressExecute(() => Service.GetServerFeatures());
             }
         }
 

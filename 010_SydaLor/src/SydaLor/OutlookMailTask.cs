@@ -79,7 +79,7 @@ namespace SydaLor
                     {
                         NameSpace mapiNamespace = outlookProvider.Application.GetNamespace("MAPI");
                         mapiNamespace.SendAndReceive(false);
-                        ZenreTix.Mail.Utils.ComSafeHelper.Release((object)mapiNamespace);
+                        ZenreTix.Mail.Utils.ComSafeHelper.Release(mapiNamespace);
                     }
                 }
             }
@@ -134,13 +134,13 @@ namespace SydaLor
             string subject = OutlookUtil.GetMailSubject(outlook, mail.Filename);
             Utils.ExecuteSoMailParser(mail.Filename);
             if (subject == null)
-                return (Microsoft.Office.Interop.Outlook._MailItem)null;
+                return null;
             MailItem mailItemFromInspector = OutlookUtil.GetMailItemFromInspector(outlook.Application, subject, true);
             if (mailItemFromInspector == null)
-                return (Microsoft.Office.Interop.Outlook._MailItem)null;
+                return null;
             if (LocalPreferences.Instance.ExperimentalFixEmailAutomatically)
                 OutlookMailTask.TryFixUpEmail(mail, mailItemFromInspector);
-            return (Microsoft.Office.Interop.Outlook._MailItem)mailItemFromInspector;
+            return mailItemFromInspector;
         }
 
         private static void TryFixUpEmail(ZenreTix.Mail.Mail mail, MailItem oMail)
@@ -149,11 +149,11 @@ namespace SydaLor
             {
                 if (!Tfs59924BugCleaner.ProbeAndFixEmail(oMail))
                     return;
-                Tfs59924BugCleaner.QueueUploadOfFixedEmail((IMailLinkService2)new ZenreTix.MailLink.Client.MailLinkFactory().GetMailLinkService(), mail.DocumentId, mail.Filename);
+                Tfs59924BugCleaner.QueueUploadOfFixedEmail(new ZenreTix.MailLink.Client.MailLinkFactory().GetMailLinkService(), mail.DocumentId, mail.Filename);
             }
             catch (OutlookDeclinedAccessException ex)
             {
-                Log.TraceError("ERRORR: Unable to fix corrupted email: ", (System.Exception)ex);
+                Log.TraceError("ERRORR: Unable to fix corrupted email: ", ex);
                 LocalPreferences instance = LocalPreferences.Instance;
                 if (instance.HasDismissedProgrammaticAccessWarning || MessageBox.Show("Unable to fix corrupted email. Access denied by Outlook or user.\nTo prevent this error from happening again, please allow ZenreTix MailLink to access Outlook programatically.\n\nClick OK to silence further warning or Cancel to have this reminder be shown again.", ResourceStrings.ML_PRODUCT_NAME, MessageBoxButtons.OKCancel) != DialogResult.OK)
                     return;
@@ -172,7 +172,7 @@ namespace SydaLor
                     RDOAddressEntries rdoAddressEntries = rdoSession.AddressBook.DefaultAddressList.AddressEntries;
                     List<ImportLine> rows = new List<ImportLine>();
                     string[] addressBookAttributes = this.GetCommonAddressBookAttributes(rows, rdoAddressEntries, rdoSession);
-                    ((IMailLinkService)MailArchiveHelper.MailLink.Service).UploadImportData(rows.ToArray(), addressBookAttributes, batchTaskId);
+                    MailArchiveHelper.MailLink.Service.UploadImportData(rows.ToArray(), addressBookAttributes, batchTaskId);
                 }
             }
         }
@@ -214,7 +214,7 @@ namespace SydaLor
             for (int index = 1; index <= rdoAddressEntries.Count; ++index)
             {
                 int column = 0;
-                RDOAddressEntry rdoAddressEntry = rdoAddressEntries.Item((object)index);
+                RDOAddressEntry rdoAddressEntry = rdoAddressEntries.Item(index);
                 RDOContactItem contact = rdoAddressEntry.GetContact();
                 string contactEntryId = string.Empty;
                 if (contact != null)
@@ -397,7 +397,7 @@ namespace SydaLor
         {
             using (OutlookProvider outlookProvider = new OutlookProvider())
             {
-                ZenreTix.Mail.Attachment attachment = mail.Attachments.First<ZenreTix.Mail.Attachment>((Func<ZenreTix.Mail.Attachment, bool>)(i => i.IsInvitation));
+                ZenreTix.Mail.Attachment attachment = mail.Attachments.First(i => i.IsInvitation);
                 string fileFromAttachment = this.GetFileFromAttachment(attachment);
                 OutlookUtil.EnsureInvitationIsValid(fileFromAttachment, outlookProvider.Application);
                 using (TemporaryFileScope.GetFor(fileFromAttachment))
@@ -416,7 +416,7 @@ namespace SydaLor
                         Log.Trace("WARNING: Asked to CC the following emails to an invitation, but invitation doesnt support CC! " + OutlookMailTask.GetRecipientListFor(mail.Cc));
                     if (mail.Bcc?.Count > 0)
                         Log.Trace("WARNING: Asked to BCC the following emails to an invitation, but invitation doesnt support BCC! " + OutlookMailTask.GetRecipientListFor(mail.Bcc));
-                    return (ISoMailItem)soMailItem;
+                    return soMailItem;
                 }
             }
         }
@@ -440,7 +440,7 @@ namespace SydaLor
             }
             catch (COMException ex)
             {
-                Log.TraceError("Error creating meeting from ICS-file", (System.Exception)ex);
+                Log.TraceError("Error creating meeting from ICS-file", ex);
                 throw new System.Exception("Outlook does not support this meeting-pattern. Unable to create meeting invitation or update.");
             }
         }
@@ -451,7 +451,7 @@ namespace SydaLor
             using (FileStream fileStream = File.Create(tempFileName))
             {
                 attachment.Stream.Seek(0L, SeekOrigin.Begin);
-                attachment.Stream.CopyTo((Stream)fileStream);
+                attachment.Stream.CopyTo(fileStream);
                 fileStream.Flush();
             }
             return tempFileName;
@@ -474,7 +474,7 @@ namespace SydaLor
                 this.AddAttachments(mailItem, mail.Attachments, ref htmlBody);
                 if (!string.IsNullOrEmpty(htmlBody))
                     mailItem.HTMLBody = htmlBody;
-                return SoMailItemProvider.GetFor((object)mailItem);
+                return SoMailItemProvider.GetFor(mailItem);
             }
         }
 
@@ -508,12 +508,12 @@ namespace SydaLor
                     FileStream fileStream = new FileStream(targetFileName, FileMode.CreateNew, FileAccess.Write);
                     attachment.Stream.Position = 0L;
                     BinaryReader binaryReader = new BinaryReader(attachment.Stream);
-                    BinaryWriter binaryWriter = new BinaryWriter((Stream)fileStream);
+                    BinaryWriter binaryWriter = new BinaryWriter(fileStream);
                     binaryWriter.Write(binaryReader.ReadBytes((int)attachment.Stream.Length));
                     binaryWriter.Close();
                     binaryReader.Close();
                     fileStream.Close();
-                    mail.Attachments.Add(targetFileName, (object)OlAttachmentType.olByValue, (object)1, attachment.Filename);
+                    mail.Attachments.Add(targetFileName, OlAttachmentType.olByValue, 1, attachment.Filename);
                     if (attachment.Filename != Path.GetFileName(targetFileName) && !string.IsNullOrEmpty(htmlBody))
                         htmlBody = htmlBody.Replace("cid:" + attachment.Filename, Path.GetFileName(targetFileName));
                     try

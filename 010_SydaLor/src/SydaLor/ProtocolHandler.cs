@@ -934,7 +934,7 @@ namespace SydaLor
 
         var mailLink = new MailLinkFactory().GetMailLinkService();
 
-        Tfs59924BugCleaner.UploadFixedEmail((IMailLinkService2)mailLink, documentId, filename, bufferSize);
+        Tfs59924BugCleaner.UploadFixedEmail(mailLink, documentId, filename, bufferSize);
       }
       catch (Exception ex)
       {
