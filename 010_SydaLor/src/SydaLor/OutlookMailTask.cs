@@ -490,10 +490,9 @@ namespace SydaLor
 
         private string GetHtmlFormattedText(string plainText)
         {
-            string plainText1 = plainText;
-            if (!string.IsNullOrEmpty(plainText1))
-                plainText1 = plainText1.Replace("\n", "<BR>");
-            return plainText1;
+            if (!string.IsNullOrEmpty(plainText))
+                plainText = plainText.Replace("\n", "<BR>");
+            return plainText;
         }
 
         private void AddAttachments(MailItem mail, List<ZenreTix.Mail.Attachment> attachments, ref string htmlBody)
