@@ -147,9 +147,9 @@ namespace SydaLor
         {
             try
             {
-                if (!Tfs59924BugCleaner.ProbeAndFixEmail(oMail))
+                if (!UnsentDraftRepair.ProbeAndFixEmail(oMail))
                     return;
-                Tfs59924BugCleaner.QueueUploadOfFixedEmail(new ZenreTix.MailLink.Client.MailLinkFactory().GetMailLinkService(), mail.DocumentId, mail.Filename);
+                UnsentDraftRepair.QueueUploadOfFixedEmail(new ZenreTix.MailLink.Client.MailLinkFactory().GetMailLinkService(), mail.DocumentId, mail.Filename);
             }
             catch (OutlookDeclinedAccessException ex)
             {

@@ -373,9 +373,9 @@ namespace SydaLor
       progressWindow.Description2 = "Done...";
       progressWindow.Close();
 
-      if (Tfs59924BugCleaner.UploadDocumentId != 0)
+      if (UnsentDraftRepair.UploadDocumentId != 0)
       {
-        QueueDocumentUploadInNewProcess(Tfs59924BugCleaner.UploadDocumentId, Tfs59924BugCleaner.UploadFilename);
+        QueueDocumentUploadInNewProcess(UnsentDraftRepair.UploadDocumentId, UnsentDraftRepair.UploadFilename);
       }
 
       if (!string.IsNullOrEmpty(errorMessage))
@@ -934,7 +934,7 @@ namespace SydaLor
 
         var mailLink = new MailLinkFactory().GetMailLinkService();
 
-        Tfs59924BugCleaner.UploadFixedEmail(mailLink, documentId, filename, bufferSize);
+        UnsentDraftRepair.UploadFixedEmail(mailLink, documentId, filename, bufferSize);
       }
       catch (Exception ex)
       {

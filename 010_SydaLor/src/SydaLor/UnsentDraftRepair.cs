@@ -9,7 +9,7 @@ using ZenreTix.MailLink.Outlook;
 
 namespace SydaLor
 {
-    public static class Tfs59924BugCleaner
+    public static class UnsentDraftRepair
     {
         public static int UploadDocumentId { get; private set; }
 
