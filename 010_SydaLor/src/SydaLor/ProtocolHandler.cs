@@ -179,7 +179,7 @@ namespace SydaLor
                         m.EnableArchive = preferences.ArchiveForwardsFromZenreTix;
                         msgForward.Add(m);
                       }
-                      //R12 - The new mail syntax may use 'to=' instead of 'action="new"' - we need to verify against this extra syntax too
+                      // The new mail syntax may use 'to=' instead of 'action="new"' - we need to verify against this extra syntax too
                       else if (VerifyAttribute(mailNode.Attributes, MailAttribute.Action, MailAction.New) || VerifyOldNewMailSyntax(mailNode.Attributes))
                       {
                         progressWindow.Description2 = "Creating new e-mail";
@@ -636,7 +636,7 @@ namespace SydaLor
         _mailClient = Outlook;
         return;
       }
-      //R11 - Adding a fixed small window with upload errors is the only client who's requesting uploads
+      // Adding a fixed small window with upload errors is the only client who's requesting uploads
       //end of relevance - We dont have to know which e-mail client, since it will trigger a real mail-launch which is not the point of this is
       if (string.Compare(GetTaskId(), "upload", StringComparison.OrdinalIgnoreCase) == 0)
       {
@@ -876,7 +876,7 @@ namespace SydaLor
 
 
     /// <summary>
-    /// R11 - Due to a bug in TFS59924, we're queueing up a new attempt to upload the previously failed e-mail
+    /// Due to a bug that archived mails as unsent drafts, we're queueing up a new attempt to upload the previously failed e-mail
     /// </summary>
     /// <param name="uploadDocumentId"></param>
     /// <param name="uploadFilename"></param>
@@ -921,7 +921,7 @@ namespace SydaLor
     }
 
     /// <summary>
-    /// R11 - Due to a bug in TFS59924, we're queueing up a new attempt to upload the previously failed e-mail
+    /// Due to a bug that archived mails as unsent drafts, we're queueing up a new attempt to upload the previously failed e-mail
     /// </summary>
     private void UploadFixedEmail()
     {

@@ -1,4 +1,4 @@
-// R11 (TFS59924): mails archived as unsent drafts can't be replied to or forwarded. This repairs such a
+// Mails archived as unsent drafts can't be replied to or forwarded. This repairs such a
 // mail once opened and re-uploads it as its document's content (written for this repo: it was not in it).
 using System;
 using System.IO;
