@@ -42,10 +42,10 @@ namespace ZenreTix.Ribbon.Outlook
     public class ContextualExplorerStateProvider : ExplorerStateProvider
     {
         Microsoft.Office.Interop.Outlook.Application _outlook;
-        AlteVo _ribbon;
+        MailLinkRibbon _ribbon;
         OutlookMailLinkAdapter _mailLink;
 
-        public ContextualExplorerStateProvider(Microsoft.Office.Interop.Outlook.Application outlook, AlteVo ribbon, OutlookMailLinkAdapter maillink) : base(RibbonUIState.Disabled)
+        public ContextualExplorerStateProvider(Microsoft.Office.Interop.Outlook.Application outlook, MailLinkRibbon ribbon, OutlookMailLinkAdapter maillink) : base(RibbonUIState.Disabled)
         {
             _outlook = outlook;
             _ribbon = ribbon;

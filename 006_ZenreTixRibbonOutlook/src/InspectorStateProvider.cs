@@ -17,10 +17,10 @@ namespace ZenreTix.Ribbon.Outlook {
   /// </summary>
   public class InspectorStateProvider : DeferredStateProvider<Inspector, RibbonUIState>, IDisposable {
     private Application _outlook;
-    private AlteVo _ribbon;
+    private MailLinkRibbon _ribbon;
     private OutlookMailLinkAdapter _mailLink;
 
-    public InspectorStateProvider(Application outlook, AlteVo ribbon, OutlookMailLinkAdapter maillink)
+    public InspectorStateProvider(Application outlook, MailLinkRibbon ribbon, OutlookMailLinkAdapter maillink)
       : base(RibbonUIState.Disabled) {
       _outlook = outlook;
       _ribbon = ribbon;

@@ -8,7 +8,7 @@ namespace ZenreTix.Ribbon.Outlook
 {
     public sealed partial class OutlookAddIn
     {
-        private AlteVo _ribbon;
+        private MailLinkRibbon _ribbon;
         private OutlookMailLinkAdapter _mailLink;
         private OutlookEventHandler _eventHandler;
         private SentItemsFolderHandler _sentItemsFolderHandler;
@@ -19,7 +19,7 @@ namespace ZenreTix.Ribbon.Outlook
 
         protected override Microsoft.Office.Core.IRibbonExtensibility CreateRibbonExtensibilityObject()
         {
-            return _ribbon ?? (_ribbon = new AlteVo());
+            return _ribbon ?? (_ribbon = new MailLinkRibbon());
         }
 
         private void OutlookAddIn_Startup(object sender, EventArgs e)

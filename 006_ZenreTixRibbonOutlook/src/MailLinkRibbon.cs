@@ -14,7 +14,7 @@ namespace ZenreTix.Ribbon.Outlook
     /// and answers its callbacks from the state providers' RibbonUIState and OutlookMailLinkAdapter.
     /// </summary>
     [ComVisible(true)]
-    public class AlteVo : IRibbonExtensibility
+    public class MailLinkRibbon : IRibbonExtensibility
     {
         const string NS = "http://schemas.microsoft.com/office/2009/07/customui";
 
@@ -63,7 +63,7 @@ namespace ZenreTix.Ribbon.Outlook
 
         readonly List<IRibbonUI> _ribbons = new List<IRibbonUI>();
 
-        public AlteVo()
+        public MailLinkRibbon()
         {
             ExplorerState = new NullExplorerStateProvider();
         }
