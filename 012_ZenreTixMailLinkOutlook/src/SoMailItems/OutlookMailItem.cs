@@ -261,14 +261,14 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                     if (!_isOutgoing)
                     {
                         Log.Trace("Resolving address of received mail.");
-                        var heading = _safeMailItem[0x0C1E001E] ?? "";
+                        var heading = _safeMailItem[RedemptionConstants.PR_SENDER_ADDRTYPE] ?? "";
                         string addressType = heading.ToString();
                         addressEntry = _safeMailItem.Sender;
                         if (addressEntry != null)
                         {
                             if (addressType == "EX")
                             {
-                                var propValue = addressEntry[0x39FE001E] ?? "";
+                                var propValue = addressEntry[RedemptionConstants.PR_EMAIL] ?? "";
                                 email = propValue.ToString();
                             }
                             else
@@ -283,7 +283,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                         try
                         {
                             addressEntry = _safeMailItem.Recipients[1].AddressEntry;
-                            var heading = addressEntry[0x39FE001E] ?? "";
+                            var heading = addressEntry[RedemptionConstants.PR_EMAIL] ?? "";
                             email = heading.ToString();
 
                             if (string.IsNullOrEmpty(email))
@@ -392,7 +392,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
         private static string ResolveUniqueId(Redemption.ISafeMailItem safeItem)
         {
             var id = string.Empty;
-            object mailId = safeItem[0x1035001E];
+            object mailId = safeItem[RedemptionConstants.UNIQUEMAILID];
             if (mailId != null)
                 id = mailId.ToString();
 

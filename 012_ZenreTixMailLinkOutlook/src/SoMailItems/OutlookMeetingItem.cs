@@ -256,12 +256,12 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                     {
                         Log.Trace("Resolving address of received mail.");
 
-                        var exchangeAddressType = (_safeItem[0x0C1E001E] ?? "").ToString(); // PR_SENDER_ADDRTYPE
+                        var exchangeAddressType = (_safeItem[RedemptionConstants.PR_SENDER_ADDRTYPE] ?? "").ToString();
                         sender = _safeItem.Sender;
                         if (sender != null)
                         {
                             if (exchangeAddressType == "EX")
-                                email = (sender[0x39FE001E] ?? "").ToString(); // PR_SMTP_ADDRESS
+                                email = (sender[RedemptionConstants.PR_EMAIL] ?? "").ToString(); // PR_SMTP_ADDRESS
                             else
                                 email = sender.Address;
                         }
@@ -272,7 +272,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
                         try
                         {
                             sender = _safeItem.Recipients[1].AddressEntry;
-                            email = (sender[0x39FE001E] ?? "").ToString(); // PR_SMTP_ADDRESS
+                            email = (sender[RedemptionConstants.PR_EMAIL] ?? "").ToString(); // PR_SMTP_ADDRESS
 
                             if (string.IsNullOrEmpty(email))
                                 email = _safeItem.Recipients[1].Address;
@@ -330,7 +330,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
         {
             var foreignId = string.Empty;
 
-            var id = safeItem[0x1035001E]; // PR_INTERNET_MESSAGE_ID
+            var id = safeItem[RedemptionConstants.UNIQUEMAILID]; // PR_INTERNET_MESSAGE_ID
             if (id != null)
                 foreignId = id.ToString();
 
