@@ -98,13 +98,13 @@ namespace ZenreTix.MailLink.Client
                     while (bytesToSave > 0)
                     {
                         long readBytes = fs.Read(buffer, 0, buffer.Length);
-                        byte[] buffer2 = buffer;
+                        byte[] chunk = buffer;
                         if (readBytes != buffer.Length && readBytes > 0) // critical for the last batch to be exactly the correct length
                         {
-                            buffer2 = new byte[readBytes];
-                            Array.Copy(buffer, buffer2, readBytes);
+                            chunk = new byte[readBytes];
+                            Array.Copy(buffer, chunk, readBytes);
                         }
-                        if (!Service.WriteDocumentStreamPart(docStreamId, fileBytes, buffer2))
+                        if (!Service.WriteDocumentStreamPart(docStreamId, fileBytes, chunk))
                         {
                             throw new SoException("Error writing data to archive.");
                         }
@@ -118,9 +118,9 @@ namespace ZenreTix.MailLink.Client
 					{
 						result = Service.EndWriteDocumentStream(docStreamId, DocInfo);
 					}
-					catch (Exception e2)
+					catch (Exception ex)
 					{
-						Log.TraceError("EndWriteDocumentStream failed with exception.", e2);
+						Log.TraceError("EndWriteDocumentStream failed with exception.", ex);
 						throw new SoDocumentErrorException(ResourceStrings.ML_ERROR_UPLOAD_FAILED);
 					}
 					if (result == null)

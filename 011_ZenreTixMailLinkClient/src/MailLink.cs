@@ -1381,9 +1381,9 @@ namespace ZenreTix.MailLink.Client
                 var prefs = LocalPreferences.Instance.CreateOrUpdatePersonAndOrCompany;
                 var window = new CreateOrUpdatePersonAndOrCompanyWindow(this.Service, vm);
                 prefs.ApplyTo(vm, window);
-                var result2 = DialogHelper.ShowAsModalChild(window, prefs);
+                var saved = DialogHelper.ShowAsModalChild(window, prefs);
 
-                if (result2 == null || result2 == false)
+                if (saved == null || saved == false)
                 {
                     this.ReportUsageData("emaildetails", UsageResult.Cancelled);
                     return false; // User cancelled the dialog
@@ -1397,17 +1397,17 @@ namespace ZenreTix.MailLink.Client
 
         public void PopulateViewModelFromState(CreateCompanyOrPersonDialogState state, CreateOrUpdatePersonAndOrCompanyViewModel vm)
         {
-            var psd = state.PersonEmailAddresses ?? new string[] { };
+            var personEmails = state.PersonEmailAddresses ?? new string[] { };
 
             vm.IsMiddleNameEnabled = state.IsMiddleNameEnabled;
             vm.PersonId = state.PersonId;
             vm.FirstName = state.PersonFirstName;
             vm.MiddleName = state.PersonMiddleName;
             vm.LastName = state.PersonLastName;
-            vm.EmailAddress = psd.FirstOrDefault();
+            vm.EmailAddress = personEmails.FirstOrDefault();
             vm.CanEditPerson = state.CanEditPerson;
             vm.SetAsPrimaryEmail = true;
-            vm.CanSetAsPrimary = !vm.CanEditPerson && psd.Length != 0;
+            vm.CanSetAsPrimary = !vm.CanEditPerson && personEmails.Length != 0;
 
             if (state.CompanyId != 0)
             {

@@ -301,7 +301,7 @@ namespace ZenreTix.MailLink.Client.CS
                 {
                     if (ex.InnerException is WebException iex)
                     {
-                        if (iex.Response is HttpWebResponse response1 && response1.StatusCode == HttpStatusCode.BadGateway)
+                        if (iex.Response is HttpWebResponse httpResponse && httpResponse.StatusCode == HttpStatusCode.BadGateway)
                         {
                             throw new SoCSNotConfiguredException("SOAP ranges might not be configured.", ex);
                         }
@@ -433,7 +433,7 @@ namespace ZenreTix.MailLink.Client.CS
                 {
                     if (ex.InnerException is WebException iex)
                     {
-                        if (iex.Response is HttpWebResponse response1 && response1.StatusCode == HttpStatusCode.BadGateway)
+                        if (iex.Response is HttpWebResponse httpResponse && httpResponse.StatusCode == HttpStatusCode.BadGateway)
                         {
                             throw new SoCSNotConfiguredException("SOAP ranges might not be configured.", ex);
                         }

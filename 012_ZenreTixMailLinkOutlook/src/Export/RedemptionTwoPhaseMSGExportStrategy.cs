@@ -32,11 +32,11 @@ namespace ZenreTix.MailLink.Outlook.Export
 
             Log.Trace("Created SOMAIL message copy file: " + tempMailFilename);
 
-            var item2 = OutlookUtil.ImportExistingMailFromFile((Application)item.Item.Application, tempMailFilename);
+            var importedMail = OutlookUtil.ImportExistingMailFromFile((Application)item.Item.Application, tempMailFilename);
             string msgFile = Path.Combine(tempPath, FileUtil.GetTempFilename() + ".msg");
-            item2.SaveAs(msgFile, OlSaveAsType.olMSGUnicode);
+            importedMail.SaveAs(msgFile, OlSaveAsType.olMSGUnicode);
 
-            SoMailItemProvider.GetFor(item2, false).Delete();
+            SoMailItemProvider.GetFor(importedMail, false).Delete();
             try { File.Delete(tempMailFilename); } catch { }
 
             return msgFile;
@@ -58,11 +58,11 @@ namespace ZenreTix.MailLink.Outlook.Export
             GC.Collect();
             Log.Trace("Created SOMAIL message copy file: " + tempMailFilename);
 
-            var item2 = OutlookUtil.ImportExistingMailFromFile((Application)item.Item.Application, tempMailFilename);
+            var importedMail = OutlookUtil.ImportExistingMailFromFile((Application)item.Item.Application, tempMailFilename);
             string msgFile = Path.Combine(tempPath, FileUtil.GetTempFilename() + ".msg");
 
-            item2.SaveAs(msgFile, OlSaveAsType.olMSGUnicode);
-            SoMailItemProvider.GetFor(item2, false).Delete();
+            importedMail.SaveAs(msgFile, OlSaveAsType.olMSGUnicode);
+            SoMailItemProvider.GetFor(importedMail, false).Delete();
             try { File.Delete(tempMailFilename); } catch { }
 
             return msgFile;
@@ -84,11 +84,11 @@ namespace ZenreTix.MailLink.Outlook.Export
             GC.Collect();
             Log.Trace("Created SOMAIL message copy file: " + tempMailFilename);
 
-            var item2 = OutlookUtil.ImportExistingMailFromFile((Application) item.Item.Application, tempMailFilename);
+            var importedMail = OutlookUtil.ImportExistingMailFromFile((Application) item.Item.Application, tempMailFilename);
             string msgFile = Path.Combine(tempPath, FileUtil.GetTempFilename() + ".msg");
-            item2.SaveAs(msgFile, OlSaveAsType.olMSGUnicode);
+            importedMail.SaveAs(msgFile, OlSaveAsType.olMSGUnicode);
 
-            SoMailItemProvider.GetFor(item2, false).Delete();
+            SoMailItemProvider.GetFor(importedMail, false).Delete();
             try { File.Delete(tempMailFilename); } catch { }
 
             return msgFile;
