@@ -1,5 +1,5 @@
 /*
- * An example host for the Outlook add-in (006): it does Outlook's part and no more, through the
+ * An example host for the Outlook add-in (ZenreTix.Ribbon.Outlook): it does Outlook's part and no more, through the
  * Outlook stand-in (stubs/Outlook). It fills the Inbox from .eml files, starts OutlookAddIn as the
  * VSTO runtime does, loads its ribbons as Office does, runs the steps it is given and prints after
  * each the active window's ribbon (and, as Outlook 2007, the add-in's toolbar).

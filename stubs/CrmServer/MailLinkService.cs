@@ -1,4 +1,4 @@
-// Stand-in for the CRM server: the MailLink WCF service (003's IMailLinkWcfService5 with 003's
+// Stand-in for the CRM server: the MailLink WCF service (ZenreTix.MailLink's IMailLinkWcfService5 with ZenreTix.MailLink's
 // message classes), answering from the in-memory CrmData and from what clients sent before.
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 /*
  * Type-only stand-in for WPF's PresentationFramework. WPF does not run under Mono, which has no
- * PresentationFramework, so Mono can't load the client's classes that are typed over 001's windows
+ * PresentationFramework, so Mono can't load the client's classes that are typed over ZenreTix.MailLink.Controls's windows
  * (LocalPreferences' window settings) without these types. They have no behaviour: a window or
  * message box that the code opens still can't show, and fails there.
  */

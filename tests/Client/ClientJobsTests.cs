@@ -19,7 +19,7 @@ using MailLinkClient = ZenreTix.MailLink.Client.MailLink;
 namespace ZenreTix.Tests.Client
 {
     // Mono has no WPF (PresentationFramework). The client's LocalPreferences holds window settings
-    // typed over 001's windows, so loading it needs System.Windows.Window and IStyleConnector to
+    // typed over ZenreTix.MailLink.Controls's windows, so loading it needs System.Windows.Window and IStyleConnector to
     // exist; where the assembly can't be found, tests load the type-only stand-in
     // (stubs/PresentationFramework), copied to mono/. Nothing WPF runs on it.
     static class WpfTypesForMono

@@ -90,7 +90,7 @@ namespace ZenreTix.Tests.ProtocolHandler
         }
     }
 
-    // somail: URLs through 010's own classes in this process: the Outlook stand-in lives in one process,
+    // somail: URLs through SydaLor's own classes in this process: the Outlook stand-in lives in one process,
     // so a child handler would get an Outlook of its own. The CRM stand-in serves the tasks.
     [Collection("Site file")]
     public class ProtocolHandlerTaskTests : SiteFileTests

@@ -82,7 +82,7 @@ namespace ZenreTix.Tests.SignIn
 			});
 			Assert.True(login.IsSuccessful, login.ErrorMessage);
 
-			// As the client renews its ticket (011 LoginHelper.GetAccessFromRefreshToken).
+			// As the client renews its ticket (ZenreTix.MailLink.Client LoginHelper.GetAccessFromRefreshToken).
 			var authClient = new NativeDesktopOpenIdClient(
 				uri: requirements.SuperIdLoginUrl.ToString().TrimEnd('/') + "/common/oauth",
 				applicationId: ApplicationId,
