@@ -264,13 +264,20 @@ namespace ZenreTix.Tests.OutlookPart
         {
             var original = SendNew("bounced-" + Guid.NewGuid().ToString("N"), "Dora <dora@example.net>");
             var ndr = Write("ndr.eml",
-                "From: postmaster@example.net\nTo: me@example.org\nSubject: Undeliverable: " + original.Subject + "\n" +
+                "From: postmaster@example.net\nTo: me@example.org\nMessage-ID: <ndr-1@example.net>\nSubject: Undeliverable: " + original.Subject + "\n" +
                 "MIME-Version: 1.0\nContent-Type: multipart/report; report-type=delivery-status; boundary=\"r\"\n\n" +
                 "--r\nContent-Type: text/plain\n\nDelivery failed.\n--r\nContent-Type: message/delivery-status\n\n" +
                 "Reporting-MTA: dns; example.net\n\nFinal-Recipient: rfc822; dora@example.net\nAction: failed\nStatus: 5.1.1\n" +
                 "--r\nContent-Type: text/rfc822-headers\n\nMessage-ID: " + ((OutlookItem)original).InternetMessageId + "\n--r--\n");
             var report = (ReportItem)((MAPIFolderClass)Folder(OlDefaultFolders.olFolderInbox)).AddFromFile(ndr);
 
+            using (var item = SoMailItemProvider.GetFor(report)) // members that load the item themselves
+                Assert.Equal("<ndr-1@example.net>", item.UniqueID);
+            using (var item = SoMailItemProvider.GetFor(report))
+            {
+                item.ExportRFC(Path.Combine(_dir, "ndr-copy.eml"));
+                Assert.Contains("Subject: Undeliverable: " + original.Subject, File.ReadAllText(Path.Combine(_dir, "ndr-copy.eml")));
+            }
             using (var item = SoMailItemProvider.GetFor(report))
             {
                 Assert.Equal("Dora", item.ArchiveInfo.Name);

@@ -283,6 +283,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
         {
             get
             {
+                EnsureWeHaveMailObjects();
                 _uniqueID = _uniqueID ?? ResolveUniqueId(_safeItem);
                 return _uniqueID;
             }
@@ -537,6 +538,7 @@ namespace ZenreTix.MailLink.Outlook.SoMailItems
 
         public void ExportRFC(string fileName)
         {
+            EnsureWeHaveMailObjects();
             _outlookItem.Save();
             var entryId = _outlookItem.EntryID;
             _outlookItem.MessageClass = "IPM.Note";
