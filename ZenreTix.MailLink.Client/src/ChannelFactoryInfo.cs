@@ -174,6 +174,8 @@ namespace ZenreTix.MailLink.Client
 			ntlm = new ChannelFactoryInfo(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Ntlm, site);
 			var digest = new ChannelFactoryInfo(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Digest, site);
 			var basic = new ChannelFactoryInfo(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Basic, site);
+			// Basic sends the password as it is: only over HTTPS
+			var basicOverTls = basic._mode == BasicHttpSecurityMode.Transport;
 
 			if (site.RememberMe && !string.IsNullOrEmpty(site.IISUsername))
 			{
@@ -188,9 +190,12 @@ namespace ZenreTix.MailLink.Client
 				Log.Trace("Using Digest auth factory with saved credentials.");
 				digest.LoginInfo = login;
 				yield return digest;
-				Log.Trace("Using Basic auth factory with saved credentials.");
-				basic.LoginInfo = login;
-				yield return basic;
+				if (basicOverTls)
+				{
+					Log.Trace("Using Basic auth factory with saved credentials.");
+					basic.LoginInfo = login;
+					yield return basic;
+				}
 			}
 
 			Log.Trace("Trying to authenticate on IIS level. ");
@@ -221,9 +226,12 @@ namespace ZenreTix.MailLink.Client
 					digest.LoginInfo = login;
 					yield return digest;
 
-					Log.Trace("Using Basic auth factory with credentials from user.");
-					basic.LoginInfo = login;
-					yield return basic;
+					if (basicOverTls)
+					{
+						Log.Trace("Using Basic auth factory with credentials from user.");
+						basic.LoginInfo = login;
+						yield return basic;
+					}
 				}
 			}
 			throw new SoLoginCancelException(site);

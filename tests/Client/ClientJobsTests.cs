@@ -141,6 +141,19 @@ namespace ZenreTix.Tests.Client
         }
 
         [Fact]
+        public void BasicAuthenticationIsTriedOnlyOverHttps()
+        {
+            foreach (var url in new[] { "http://crm.example/crm/", "https://crm.example/crm/" })
+            {
+                var site = new SiteInfo(url) { RememberMe = true, IISUsername = "jdoe", IISPassword = "secret" };
+                var saved = 0; // the factories tried before the login dialog is shown (which can't open here)
+                using (var factories = ChannelFactoryInfo.GetChannelFactories(site).GetEnumerator())
+                    try { while (factories.MoveNext()) saved++; } catch (Exception) { }
+                Assert.Equal(url.StartsWith("https") ? 5 : 4, saved); // Windows, NTLM as the user, NTLM, Digest (, Basic)
+            }
+        }
+
+        [Fact]
         public void HelloGivesTheServerFeatures()
         {
             var client = Client(_servers.Facade);

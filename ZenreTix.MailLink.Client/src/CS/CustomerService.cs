@@ -572,7 +572,8 @@ namespace ZenreTix.MailLink.Client.CS
             yield return GenerateTicketService(BasicHttpSecurityMode.None, HttpClientCredentialType.None);
             yield return GenerateTicketService(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Windows);
             yield return GenerateTicketService(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Digest);
-            yield return GenerateTicketService(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Basic);
+            if (Endpoint.StartsWith("https", StringComparison.InvariantCultureIgnoreCase)) // Basic sends the password as it is
+                yield return GenerateTicketService(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Basic);
         }
 
         protected customerServicePortTypeClient GenerateCustomerService(BasicHttpSecurityMode mode, HttpClientCredentialType cred)
@@ -639,7 +640,8 @@ namespace ZenreTix.MailLink.Client.CS
             yield return GenerateCustomerService(BasicHttpSecurityMode.None, HttpClientCredentialType.None);
             yield return GenerateCustomerService(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Windows);
             yield return GenerateCustomerService(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Digest);
-            yield return GenerateCustomerService(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Basic);
+            if (CustomerEndpoint.StartsWith("https", StringComparison.InvariantCultureIgnoreCase)) // Basic sends the password as it is
+                yield return GenerateCustomerService(BasicHttpSecurityMode.TransportCredentialOnly, HttpClientCredentialType.Basic);
         }
 
         private string GetDomanPart(string userName)
